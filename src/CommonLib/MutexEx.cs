@@ -21,9 +21,9 @@ namespace CommonLib
 
         public MutexEx(string ProcessName)
         {
-            // Backslashes are replaced, so the name stays a plain name when used as both the mutex
-            // and the IPC port name.
-            _processName = ProcessName.Replace("\\", "-");
+            // Backslashes and slashes are replaced, so the name stays a plain name when used as both
+            // the mutex and the IPC port name.
+            _processName = ProcessName.Replace("\\", "-").Replace("/", "-");
         }
 
         public bool RegestMutex()
@@ -65,7 +65,9 @@ namespace CommonLib
             // Only the first instance should call this; a second server on the same port name
             // would fail.
             IpcServerChannel channel = new IpcServerChannel(_processName);
-            ChannelServices.RegisterChannel(channel, true);
+            // Security is asked only of a channel that supports it (Mono's IPC channels do not);
+            // the cast to object keeps the test at run time.
+            ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
 
             RemoteMessage remoteMessage = new RemoteMessage();
             remoteMessage.eventCall += new RemoteMessage.CallHandler(msg_eventCall);
@@ -78,7 +80,7 @@ namespace CommonLib
             IpcClientChannel channel = new IpcClientChannel();
             // Registering a channel a second time in one process throws, so this is meant to be
             // called once per process.
-            ChannelServices.RegisterChannel(channel, true);
+            ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
 
             RemoteMessage remoteMessage =
             (RemoteMessage)Activator.GetObject(

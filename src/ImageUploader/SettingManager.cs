@@ -98,8 +98,6 @@ namespace ImageUploader
             // The instance is replaced again by the file contents; this first assignment only
             // matters if reading throws.
             _instance = new SettingManager();
-            // Reads from the "PoitTweet" folder, while SaveSetting looks under "Poittweet"; on a
-            // case-sensitive file system these are different folders.
             var saveFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "PoitTweet");
             var filename = Path.Combine(saveFolder, "setting.json");
             _instance = ReadSetting(filename);
@@ -142,11 +140,9 @@ namespace ImageUploader
 
         public void SaveSetting()
         {
-            var saveFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "Poittweet");
+            var saveFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "PoitTweet");
             if (!System.IO.Directory.Exists(saveFolder))
             {
-                // The folder is created under the "PoitTweet" spelling even though the check above
-                // uses "Poittweet".
                 System.IO.Directory.CreateDirectory(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "PoitTweet"));
             }
             var filename = Path.Combine(saveFolder, "setting.json");

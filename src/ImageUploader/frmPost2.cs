@@ -85,6 +85,12 @@ namespace ImageUploader
 		/// 返信先のReplyID
 		/// </summary>
 		string _InReplyTo = "";
+
+		/// <summary>
+		/// 投稿できる画像ファイルの名前（ドロップと監視フォルダで共通）
+		/// </summary>
+		internal const string ImageFilePattern = @".*\.(jpg|png|bmp|gif|jpeg)";
+
 		/// <summary>
 		/// Loads one file; each image is limited to maxSize on its long side.
 		/// </summary>
@@ -1032,7 +1038,7 @@ namespace ImageUploader
 					{
 						// Any file whose name lacks one of these extensions rejects the whole
 						// drop; the match is case-sensitive.
-						if (!Regex.IsMatch(item, @".*\.(jpg|png|bmp|gif|jpeg)"))
+						if (!Regex.IsMatch(item, ImageFilePattern))
 						{
 							e.Effect = DragDropEffects.None;
 						}
@@ -1095,7 +1101,7 @@ namespace ImageUploader
 			{
 				_tool = 2;
 				checkBoxPen.Checked = false;
-				checkBoxEraser.Checked = false;
+				checkBoxTriming.Checked = false;
 			}
 		}
 	}

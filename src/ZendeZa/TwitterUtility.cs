@@ -8,10 +8,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.IO;
 
-using PinSaso;
-
-using PinSaso.parsonJSON;
-
 namespace ZendeZa
 {
     public class TwitterUtility : OAuthUtility

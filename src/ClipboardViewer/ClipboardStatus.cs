@@ -1,0 +1,99 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Security.Cryptography;
+using System.Windows.Forms;
+
+namespace ClipboardViewer
+{
+    /// <summary>
+    /// クリップボードを監視し、新しい画像がコピーされたらChangeイベントを発生させる
+    /// Win32のクリップボードビューアーのメッセージに頼らず、Clipboardクラスを一定間隔で調べる
+    /// </summary>
+    public class ClipboardStatus : IDisposable
+    {
+        /// <summary>
+        /// 新しい画像がクリップボードにコピーされた
+        /// </summary>
+        public event cbEventHandler Change;
+
+        private Timer _timer = new Timer();
+
+        /// <summary>
+        /// 最後に見た画像の指紋。同じ画像では二度とChangeを発生させない
+        /// </summary>
+        private string _lastImageKey;
+
+        /// <summary>
+        /// 監視を開始した時点でクリップボードにある画像は新しい画像とみなさない
+        /// </summary>
+        public ClipboardStatus(int interval = 1000)
+        {
+            _lastImageKey = getImageKey(getClipboardImage());
+            _timer.Interval = interval;
+            _timer.Tick += (sender, e) => Check();
+        }
+
+        public bool Enabled
+        {
+            get { return _timer.Enabled; }
+            set { _timer.Enabled = value; }
+        }
+
+        /// <summary>
+        /// クリップボードを調べ、前回と違う画像があればChangeを発生させる
+        /// </summary>
+        public void Check()
+        {
+            Image image = getClipboardImage();
+            if (image == null)
+            {
+                return;
+            }
+            string key = getImageKey(image);
+            if (key == _lastImageKey)
+            {
+                image.Dispose();
+                return;
+            }
+            _lastImageKey = key;
+            if (Change != null)
+            {
+                Change(this, new ClipboardEventArgs(image));
+            }
+        }
+
+        private static Image getClipboardImage()
+        {
+            try
+            {
+                return Clipboard.ContainsImage() ? Clipboard.GetImage() : null;
+            }
+            catch (System.Runtime.InteropServices.ExternalException)
+            {
+                // 他のアプリケーションがクリップボードを使用中
+                return null;
+            }
+        }
+
+        private static string getImageKey(Image image)
+        {
+            if (image == null)
+            {
+                return null;
+            }
+            using (MemoryStream ms = new MemoryStream())
+            using (MD5 md5 = MD5.Create())
+            {
+                image.Save(ms, ImageFormat.Png);
+                return Convert.ToBase64String(md5.ComputeHash(ms.ToArray()));
+            }
+        }
+
+        public void Dispose()
+        {
+            _timer.Dispose();
+        }
+    }
+}
