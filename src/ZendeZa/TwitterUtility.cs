@@ -809,8 +809,8 @@ namespace ZendeZa
             if (include_entities)
                 PostPrams = "&include_entities=t";
 
-            // Joins the names with commas the same way as the numeric overload, but sends them
-            // under the user_id key.
+            // Joins the names with commas the same way as the numeric overload, and sends them
+            // under the screen_name key.
             StringBuilder screen_name = new StringBuilder();
             foreach (string s in user_ids)
             {
@@ -819,7 +819,7 @@ namespace ZendeZa
             }
 
 
-            return USERS_LOOKUP_URL + format + "?user_id=" + UrlEncode(screen_name.ToString(0, screen_name.Length - 1)) + PostPrams;
+            return USERS_LOOKUP_URL + format + "?screen_name=" + UrlEncode(screen_name.ToString(0, screen_name.Length - 1)) + PostPrams;
         }
 
         /// <summary>
@@ -1611,7 +1611,7 @@ namespace ZendeZa
 
                 try
                 {
-                    string ShowTweets = PostData(getShowUrl);
+                    string ShowTweets = DownloadData(getShowUrl);
                     cea.Success = true;
                 }
                 catch
