@@ -46,7 +46,14 @@ namespace ClipboardViewer
         /// </summary>
         public void Check()
         {
-            Image image = getClipboardImage();
+            Check(getClipboardImage());
+        }
+
+        /// <summary>
+        /// 前回と違う画像ならChangeを発生させる
+        /// </summary>
+        internal void Check(Image image)
+        {
             if (image == null)
             {
                 return;
