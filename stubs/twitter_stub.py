@@ -26,7 +26,8 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qsl, quote, urlsplit
 
 LOCK = threading.Lock()
-IDS = itertools.count(int(time.time() * 1000) << 22)
+# IDs in the service's form: time-based and far apart, never one after another.
+IDS = itertools.count(int(time.time() * 1000) << 22, 1 << 12)
 
 
 def enc(value):
@@ -535,6 +536,9 @@ class Handler(BaseHTTPRequestHandler):
                           result[1].encode())
             else:
                 self.send(200, "application/json; charset=utf-8", compact(result).encode())
+        except ValueError:
+            self.send(400, "application/json; charset=utf-8",
+                      compact({"errors": [{"code": 44, "message": "A parameter is invalid."}]}).encode())
         except ApiError as e:
             self.send(e.status, "application/json; charset=utf-8",
                       compact({"errors": [{"code": e.code, "message": e.message}]}).encode())
