@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Makes this machine send the program's requests for api.twitter.com and upload.twitter.com to the
-# stand-in (stubs/twitter_stub.py) and (re)starts it on loopback port 443. Needs root. Idempotent:
-# the test CA and the server certificate are made once, outside the repository, and never committed.
+# stand-in (stubs/twitter_stub.py), and starts it on loopback port 443 unless it runs already.
+# Needs root. Idempotent: the test CA and the server certificate are made once, outside the
+# repository, and never committed.
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 state=${TWITTER_STUB_DIR:-/var/lib/twitter-stub}
@@ -30,9 +31,9 @@ source=$here/../src/ImageUploader/TwitterUtility.cs
 key=$(sed -n 's/.*ClientToken = "\(.*\)";/\1/p' "$source")
 secret=$(sed -n 's/.*ClientTokenSecret = "\(.*\)";/\1/p' "$source")
 
-if [ -s "$state/stub.pid" ]; then
-    kill "$(cat "$state/stub.pid")" 2>/dev/null || true
-    sleep 0.5
+# A stand-in that is already running keeps its state (signed-in tokens, posts).
+if [ -s "$state/stub.pid" ] && kill -0 "$(cat "$state/stub.pid")" 2>/dev/null; then
+    exit 0
 fi
 nohup python3 "$here/twitter_stub.py" --cert "$state/server.crt" --key "$state/server.key" \
     --consumer-key "$key" --consumer-secret "$secret" --accounts "$accounts" > "$state/stub.log" 2>&1 &

@@ -28,6 +28,24 @@ namespace ImageUploader.Tests
             return form;
         }
 
+        /// <summary>
+        /// Closes each posting window, keeping the files it shows; the first `uploaded` are
+        /// closed as posted.
+        /// </summary>
+        static Action<Form> ClosePostingWindows(List<List<string>> shown, int uploaded = 0)
+        {
+            return window =>
+            {
+                var post = window as frmPost2;
+                if (post == null)
+                    return;
+                shown.Add(post.UploadImages);
+                if (shown.Count <= uploaded)
+                    post.UploadResult = UploadResult.Uploaded;
+                post.Close();
+            };
+        }
+
         SettingManager Setting(string target = "", PostAfterAction action = PostAfterAction.None, string posted = "")
         {
             var setting = SettingManager.ReadSetting(Path.Combine(folder, "none.json"));
@@ -119,17 +137,8 @@ namespace ImageUploader.Tests
             var file = TestFiles.Image(folder, "start.png", 40, 30, Rectangle.Empty);
             var closed = TestFiles.Image(folder, "closed.png", 40, 30, Rectangle.Empty);
             var windows = new List<List<string>>();
-            using (Ui.Answer(window =>
-            {
-                var post = window as frmPost2;
-                if (post == null)
-                    return;
-                windows.Add(post.UploadImages);
-                // The first window is posted; the second is closed with its close button.
-                if (windows.Count == 1)
-                    post.UploadResult = UploadResult.Uploaded;
-                post.Close();
-            }))
+            // The first window is posted; the second is closed with its close button.
+            using (Ui.Answer(ClosePostingWindows(windows, 1)))
             using (var form = Open(Setting("", PostAfterAction.FileMomve, posted), new[] { "ImageUploader.exe", file }))
             {
                 Ui.PumpUntil(() => File.Exists(Path.Combine(posted, "start.png")));
@@ -150,24 +159,18 @@ namespace ImageUploader.Tests
             var image = File.ReadAllBytes(TestFiles.Image(TestFiles.NewFolder(), "a.png", 40, 30, Rectangle.Empty));
             using (var form = Open(Setting(folder)))
             {
+                var shown = new List<List<string>>();
                 File.WriteAllBytes(file, image.Take(20).ToArray());
-                Ui.RunUntil(() => Application.OpenForms.OfType<frmWaitInfomation>().Any(), _ => { });
+                Ui.PumpUntil(() => Application.OpenForms.OfType<frmWaitInfomation>().Any());
                 var until = DateTime.Now.AddSeconds(1.5);
-                Ui.RunUntil(() => DateTime.Now > until, window => Assert.IsNotType<frmPost2>(window));
+                Ui.RunUntil(() => DateTime.Now > until, ClosePostingWindows(shown));
+                Assert.Empty(shown);
                 Assert.True(Application.OpenForms.OfType<frmWaitInfomation>().Any());
 
                 File.WriteAllBytes(file, image);
-                List<string> shown = null;
-                Ui.RunUntil(() => shown != null, window =>
-                {
-                    var post = window as frmPost2;
-                    if (post == null)
-                        return;
-                    Assert.False(Application.OpenForms.OfType<frmWaitInfomation>().Any());
-                    shown = post.UploadImages;
-                    post.Close();
-                });
-                Assert.Equal(new List<string> { file }, shown);
+                Ui.RunUntil(() => shown.Any(), ClosePostingWindows(shown));
+                Assert.Equal(new List<string> { file }, shown.Single());
+                Assert.False(Application.OpenForms.OfType<frmWaitInfomation>().Any());
             }
         }
 
@@ -180,17 +183,10 @@ namespace ImageUploader.Tests
             using (var copied = new Bitmap(30, 20))
             {
                 Ui.Field<ClipboardStatus>(form, "_clipboard").Check(new Bitmap(copied));
-                List<string> shown = null;
-                Ui.RunUntil(() => shown != null, window =>
-                {
-                    var post = window as frmPost2;
-                    if (post == null)
-                        return;
-                    shown = post.UploadImages;
-                    post.Close();
-                });
-                Assert.StartsWith(Path.Combine(folder, "clipboard_"), shown.Single());
-                Assert.EndsWith(".png", shown.Single());
+                var shown = new List<List<string>>();
+                Ui.RunUntil(() => shown.Any(), ClosePostingWindows(shown));
+                Assert.StartsWith(Path.Combine(folder, "clipboard_"), shown.Single().Single());
+                Assert.EndsWith(".png", shown.Single().Single());
             }
         }
 
@@ -230,16 +226,9 @@ namespace ImageUploader.Tests
                 form.Show();
                 var second = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + file + "\"") { UseShellExecute = false });
 
-                List<string> shown = null;
-                Ui.RunUntil(() => shown != null, window =>
-                {
-                    var post = window as frmPost2;
-                    if (post == null)
-                        return;
-                    shown = post.UploadImages;
-                    post.Close();
-                });
-                Assert.Equal(new List<string> { file }, shown);
+                var shown = new List<List<string>>();
+                Ui.RunUntil(() => shown.Any(), ClosePostingWindows(shown));
+                Assert.Equal(new List<string> { file }, shown.Single());
                 Assert.True(second.WaitForExit(20000));
             }
         }
