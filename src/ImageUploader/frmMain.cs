@@ -60,7 +60,6 @@ namespace ImageUploader
 
         private void frmMain_Load(object sender, EventArgs e)
         {
-            Text = TwitterUtility.ApplicationName;
             SettingManager.ReadSetting();
             showSetting();
             applySetting();

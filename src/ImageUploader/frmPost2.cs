@@ -1101,7 +1101,7 @@ namespace ImageUploader
 			{
 				_tool = 2;
 				checkBoxPen.Checked = false;
-				checkBoxTriming.Checked = false;
+				checkBoxEraser.Checked = false;
 			}
 		}
 	}

@@ -84,6 +84,10 @@ namespace ImageUploader.Tests
                 Assert.Equal(File.ReadAllBytes(files[1]), client.DownloadData(url));
             }
             Assert.Equal("https://twitter.com/alice/status/" + posted.Id, ZendeZa.TwitterUtility.GetTweetURL(posted));
+
+            var withMedia = Json.ParseTwitterJson(twitter.SimpleSend("in one request", 0, new[] { files[0] }));
+            Assert.Equal("in one request", withMedia["text"].Value);
+            Assert.Single((JsonList)((JsonList)withMedia["entities"].Value)["media"].Value);
         }
 
         [Fact]
@@ -109,7 +113,7 @@ namespace ImageUploader.Tests
             var alice = StandIn.SignIn("alice");
             var own = Post(alice, "alice's tweet");
 
-            Assert.True(Wait(done => alice.Retweet(bobs, done)).ResultBody.Contains("\"retweeted_status\""));
+            Assert.Contains("\"retweeted_status\"", Wait(done => alice.Retweet(bobs, done)).ResultBody);
             Assert.True(Wait(done => alice.Favorite(bobs, done)).Success);
             Assert.True(Wait(done => alice.UnFavorite(bobs, done)).Success);
             Assert.True(Wait(done => alice.GetStatus(ZendeZa.TwitterUtility.GetTweetURL(bobs), done)).Success);
