@@ -25,20 +25,26 @@ namespace ClipboardViewer
         /// </summary>
         private string _lastImageKey;
 
-        /// <summary>
-        /// 監視を開始した時点でクリップボードにある画像は新しい画像とみなさない
-        /// </summary>
         public ClipboardStatus(int interval = 1000)
         {
-            _lastImageKey = getImageKey(getClipboardImage());
             _timer.Interval = interval;
             _timer.Tick += (sender, e) => Check();
         }
 
+        /// <summary>
+        /// 監視を開始した時点でクリップボードにある画像は新しい画像とみなさない
+        /// </summary>
         public bool Enabled
         {
             get { return _timer.Enabled; }
-            set { _timer.Enabled = value; }
+            set
+            {
+                if (value && !_timer.Enabled)
+                {
+                    _lastImageKey = getImageKey(getClipboardImage());
+                }
+                _timer.Enabled = value;
+            }
         }
 
         /// <summary>

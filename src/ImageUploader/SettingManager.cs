@@ -143,7 +143,7 @@ namespace ImageUploader
             var saveFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "PoitTweet");
             if (!System.IO.Directory.Exists(saveFolder))
             {
-                System.IO.Directory.CreateDirectory(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "PoitTweet"));
+                System.IO.Directory.CreateDirectory(saveFolder);
             }
             var filename = Path.Combine(saveFolder, "setting.json");
             this.SaveSetting(filename);
