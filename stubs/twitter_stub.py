@@ -416,7 +416,9 @@ def users_lookup(svc, req, params, me, m):
 
 
 @route("POST", r"/1\.1/blocks/create\.json")
+@route("POST", r"/1\.1/users/report_spam\.json")
 def block(svc, req, params, me, m):
+    """A spam report blocks the user as well, as the service does."""
     target = svc.user_from(params, None)
     if target is None:
         raise not_found("User not found.")
@@ -424,15 +426,6 @@ def block(svc, req, params, me, m):
     if target["id"] in me["friends"]:
         me["friends"].remove(target["id"])
         target["followers"].remove(me["id"])
-    return svc.user_json(target, req.host)
-
-
-@route("POST", r"/1\.1/users/report_spam\.json")
-def report_spam(svc, req, params, me, m):
-    target = svc.user_from(params, None)
-    if target is None:
-        raise not_found("User not found.")
-    me["blocks"].add(target["id"])
     return svc.user_json(target, req.host)
 
 
