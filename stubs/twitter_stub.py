@@ -77,6 +77,7 @@ class Service:
         self.messages = {}
         self.media = {}
         self.lists = {}
+        self.rate_windows = {}
 
     # --- lookups -------------------------------------------------------------------------
     def user_by_name(self, name):
@@ -135,6 +136,17 @@ class Service:
         return {"id": lst["id"], "id_str": str(lst["id"]), "name": lst["name"], "slug": lst["slug"],
                 "mode": lst["mode"], "description": lst["description"], "member_count": len(lst["members"]),
                 "user": self.user_json(self.users[lst["owner"]], host)}
+
+    def rate_limit(self, token, endpoint, limit=180, window=15 * 60):
+        """Counts a read of the endpoint by the token in its 15-minute window; answers the headers."""
+        now = time.time()
+        start, used = self.rate_windows.get((token, endpoint), (now, 0))
+        if now >= start + window:
+            start, used = now, 0
+        used += 1
+        self.rate_windows[(token, endpoint)] = (start, used)
+        return [("x-rate-limit-limit", str(limit)), ("x-rate-limit-remaining", str(max(limit - used, 0))),
+                ("x-rate-limit-reset", str(int(start + window)))]
 
     # --- creation ------------------------------------------------------------------------
     def new_status(self, me, text, reply_to=None, media=(), sensitive=None, retweet_of=None):
@@ -394,6 +406,35 @@ def friendship(svc, req, params, me, m):
     return svc.user_json(target, req.host)
 
 
+@route("GET", r"/1\.1/statuses/retweets_of_me\.json")
+def retweets_of_me(svc, req, params, me, m):
+    retweeted = {s["retweet_of"] for s in svc.statuses.values() if s["retweet_of"] is not None and s["user"] != me["id"]}
+    return svc.timeline([svc.statuses[i] for i in retweeted if i in svc.statuses and svc.statuses[i]["user"] == me["id"]],
+                        params, req.host, me)
+
+
+@route("GET", r"/1\.1/users/show\.json")
+def users_show(svc, req, params, me, m):
+    return svc.user_json(svc.user_from(params, me), req.host)
+
+
+@route("GET", r"/1\.1/blocks/ids\.json")
+def blocks_ids(svc, req, params, me, m):
+    return svc.cursored_ids(sorted(me["blocks"]), params)
+
+
+@route("GET", r"/1\.1/friendships/no_retweets/ids\.json")
+def no_retweets_ids(svc, req, params, me, m):
+    """The stand-in keeps no retweet switch-offs: an empty array, as the service gives."""
+    return []
+
+
+@route("GET", r"/1\.1/friendships/(incoming|outgoing)\.json")
+def follow_requests(svc, req, params, me, m):
+    """The stand-in's accounts are not protected, so there are no follow requests."""
+    return svc.cursored_ids([], params)
+
+
 @route("GET", r"/1\.1/(friends|followers)/ids\.json")
 def relation_ids(svc, req, params, me, m):
     return svc.cursored_ids(svc.user_from(params, me)[m.group(1)], params)
@@ -456,6 +497,47 @@ def list_members(svc, req, params, me, m):
     return svc.list_json(lst, req.host)
 
 
+def owned_list(svc, params, me):
+    lst = svc.find_list(params, me)
+    if lst["owner"] != me["id"]:
+        raise ApiError(403, 220, "Your credentials do not allow access to this resource.")
+    return lst
+
+
+@route("POST", r"/1\.1/lists/update\.json")
+def list_update(svc, req, params, me, m):
+    lst = owned_list(svc, params, me)
+    for key in ("mode", "description"):
+        if key in params:
+            lst[key] = params[key]
+    return svc.list_json(lst, req.host)
+
+
+@route("POST", r"/1\.1/lists/destroy\.json")
+def list_destroy(svc, req, params, me, m):
+    lst = owned_list(svc, params, me)
+    del svc.lists[lst["id"]]
+    return svc.list_json(lst, req.host)
+
+
+@route("GET", r"/1\.1/lists/list\.json")
+def list_list(svc, req, params, me, m):
+    owner = svc.user_from(params, me)
+    return [svc.list_json(l, req.host) for l in svc.lists.values() if l["owner"] == owner["id"]]
+
+
+@route("GET", r"/1\.1/lists/subscriptions\.json")
+def list_subscriptions(svc, req, params, me, m):
+    """The stand-in has no subscriptions: an empty cursored list."""
+    return {"lists": [], "next_cursor": 0, "next_cursor_str": "0", "previous_cursor": 0, "previous_cursor_str": "0"}
+
+
+@route("GET", r"/1\.1/lists/statuses\.json")
+def list_statuses(svc, req, params, me, m):
+    lst = svc.find_list(params, me)
+    return svc.timeline([s for s in svc.statuses.values() if s["user"] in lst["members"]], params, req.host, me)
+
+
 @route("GET", r"/1\.1/help/configuration\.json")
 def configuration(svc, req, params, me, m):
     return {"characters_reserved_per_media": 24, "max_media_per_upload": 4, "photo_size_limit": 5 * 1024 * 1024,
@@ -505,6 +587,7 @@ class Handler(BaseHTTPRequestHandler):
 
     def handle_request(self):
         svc = self.server.service
+        self.extra_headers = []
         self.host = (self.headers.get("Host") or "api.twitter.com").split(":")[0].lower()
         target = urlsplit(self.path)
         length = int(self.headers.get("Content-Length") or 0)
@@ -521,6 +604,8 @@ class Handler(BaseHTTPRequestHandler):
                 raise not_found()
             with LOCK:
                 me = self.authenticate(svc, method, target.path, pairs, params, auth)
+                if method == "GET" and auth == "access":
+                    self.extra_headers = svc.rate_limit(params["oauth_token"], pattern.pattern)
                 result = func(svc, self, params, me, m)
             if isinstance(result, tuple) and result[0] == "bytes":
                 self.send(200, result[1][0], result[1][1])
@@ -573,6 +658,8 @@ class Handler(BaseHTTPRequestHandler):
         self.send_header("Content-Type", content_type)
         self.send_header("Content-Length", str(len(data)))
         self.send_header("Date", formatdate(usegmt=True))
+        for name, value in self.extra_headers:
+            self.send_header(name, value)
         self.end_headers()
         self.wfile.write(data)
 

@@ -88,6 +88,11 @@ namespace ClipboardViewer
                 // 他のアプリケーションがクリップボードを使用中
                 return null;
             }
+            catch (ExecutionEngineException)
+            {
+                // Monoは他のアプリケーションがコピーした画像を読めない
+                return null;
+            }
         }
 
         private static string getImageKey(Image image)

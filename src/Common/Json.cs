@@ -355,14 +355,15 @@ namespace Common
                 }
                 else
                 {
+                    // Only items of an object have a name, and only strings are quoted.
+                    if (item.Name != "")
+                        sw.Write("\"" + escapeString(item.Name) + "\":");
                     if (item.Type == JsonItemType.String)
                     {
-                        // At the top level, scalars are always written as name-value pairs, even
-                        // when the name is empty.
-                        sw.Write("\"" + escapeString(item.Name) + "\":\"" + escapeString(item.Value as string) + "\"");
+                        sw.Write("\"" + escapeString(item.Value as string) + "\"");
                     }
                     else
-                        sw.Write("\"" + escapeString(item.Name) + "\":" + escapeString(item.Value as string) + "");
+                        sw.Write(escapeString(item.Value as string) + "");
                 }
             }
             if (data.Count > 0) sw.Write(reval);
@@ -408,10 +409,11 @@ namespace Common
                 }
                 else
                 {
-                    // Named nested scalars are always quoted whatever their Type, while unnamed
-                    // ones are written raw.
+                    // Only items of an object have a name, and only strings are quoted.
                     if (item.Name != "")
-                        sw.Write("\"" + escapeString(item.Name) + "\":\"" + escapeString(item.Value as string) + "\"");
+                        sw.Write("\"" + escapeString(item.Name) + "\":");
+                    if (item.Type == JsonItemType.String)
+                        sw.Write("\"" + escapeString(item.Value as string) + "\"");
                     else
                         sw.Write(escapeString(item.Value as string));
                 }

@@ -122,7 +122,9 @@ namespace ImageUploader
             // before the new image and pen layer exist. ClearTriming below rebuilds it once.
             _maxLength = maxLength;
             OriginalFilePath = filePath;
-            originalImage = new Bitmap(filePath);
+            // libgdiplus ends the process when a bitmap read straight from a file is rotated after it was drawn; a copy rotates safely.
+            using (Bitmap loaded = new Bitmap(filePath))
+                originalImage = new Bitmap(loaded);
 
             // Strokes live on a separate transparent bitmap of the same size as the original, so
             // they can be erased without touching the photo.

@@ -383,7 +383,8 @@ namespace ImageUploader
             }
             if (readable.Count > 0)
             {
-                PostFiles(readable);
+                // 投稿画面はTickを抜けてから開く。開いている間もタイマーが動き、後から来たファイルを追加できる
+                BeginInvoke(new Action(() => PostFiles(readable)));
             }
         }
 

@@ -787,11 +787,11 @@ namespace ImageUploader
                     // otherwise GetImage picks them itself.
                     if(SettingManager.Instance.FooterBarColorFix)
                     {
-                        uploadImage.GetImage(png,checkBoxAddFooterBar.Checked,name,SettingManager.Instance.FixColorFore,SettingManager.Instance.FixColorBack).Save(savePath);
+                        uploadImage.GetImage(png,checkBoxAddFooterBar.Checked,name,SettingManager.Instance.FixColorFore,SettingManager.Instance.FixColorBack).Save(savePath, png ? System.Drawing.Imaging.ImageFormat.Png : System.Drawing.Imaging.ImageFormat.Jpeg);
                     }
                     else
                     {
-                        uploadImage.GetImage(png,checkBoxAddFooterBar.Checked,name).Save(savePath);
+                        uploadImage.GetImage(png,checkBoxAddFooterBar.Checked,name).Save(savePath, png ? System.Drawing.Imaging.ImageFormat.Png : System.Drawing.Imaging.ImageFormat.Jpeg);
                     }
                     
                         

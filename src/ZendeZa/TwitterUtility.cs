@@ -505,8 +505,8 @@ namespace ZendeZa
             string PostPrams = getStandardPrams(0, "", since_id, max_id, count, page, "", trim_user, include_entities, false);
              
             // These pairs are joined with '&', so they follow the query string built above. The
-            // list name is passed as list_id.
-            PostPrams += "&slug=team&owner_screen_name=" + screen_name +"&list_id=" + listName;
+            // list is chosen by its slug and owner.
+            PostPrams += "&slug=" + UrlEncode(listName) + "&owner_screen_name=" + screen_name;
             return LIST_STATUSES_URL + format + PostPrams;
         }
 
@@ -535,7 +535,7 @@ namespace ZendeZa
                 mode = "&mode=private";
             else
                 mode = "&mode=public";
-            string PostPrams = "?slag=" + UrlEncode(listName) + "&owner_screen_name=" + UserScreenName + mode;
+            string PostPrams = "?slug=" + UrlEncode(listName) + "&owner_screen_name=" + UserScreenName + mode;
             if (description != "")
                 PostPrams += "&description=" + UrlEncode(description);
 
@@ -545,7 +545,7 @@ namespace ZendeZa
         public string CreateDeleteListUrl(string listName, string format = "json")
         {
             string URL = LIST_DELETE_URL + format;
-            string PostPrams = "?slag=" + UrlEncode(listName) + "&owner_screen_name=" + UserScreenName;
+            string PostPrams = "?slug=" + UrlEncode(listName) + "&owner_screen_name=" + UserScreenName;
 
             return URL + PostPrams;
         }
@@ -1063,16 +1063,16 @@ namespace ZendeZa
                         // stay. _apiLimit starts at 350 until a header replaces it.
                         for (int i = 0; i < res.Headers.AllKeys.Length; i++)
                         {
-                            if (res.Headers.AllKeys[i] == "X-RateLimit-Remaining")
+                            if (res.Headers.AllKeys[i] == "x-rate-limit-remaining")
                             {
                                 int count;
-                                if (int.TryParse(res.Headers["X-RateLimit-Remaining"].ToString(), out count))
+                                if (int.TryParse(res.Headers["x-rate-limit-remaining"].ToString(), out count))
                                     _apiCount = count;
                             }
-                            else if (res.Headers.AllKeys[i] == "X-RateLimit-Limit")
+                            else if (res.Headers.AllKeys[i] == "x-rate-limit-limit")
                             {
                                 int count;
-                                if (int.TryParse(res.Headers["X-RateLimit-Limit"].ToString(), out count))
+                                if (int.TryParse(res.Headers["x-rate-limit-limit"].ToString(), out count))
                                     _apiLimit = count;
                             }
                         }
@@ -1447,6 +1447,7 @@ namespace ZendeZa
 
                 byte[] enc_begin = enc.GetBytes(header);
                 byte[] enc_end = enc.GetBytes("\r\n--" + boundary + "--\r\n");
+                byte[] enc_next = enc.GetBytes("\r\n--" + boundary + "\r\n");
 
                 List<byte[]> media_head = new List<byte[]>();
 
@@ -1480,8 +1481,9 @@ namespace ZendeZa
                         stream.Write(bs, 0, readsize);
                     }
                     fs.Close();
-                    //enc_endをリクエストストリームに書き込む
-                    stream.Write(enc_end, 0, enc_end.Length);
+                    //ファイルの間には区切りを、最後にenc_endをリクエストストリームに書き込む
+                    byte[] enc_after = i < media.Length - 1 ? enc_next : enc_end;
+                    stream.Write(enc_after, 0, enc_after.Length);
                 }
 
                 //リクエストストリームを閉じる
@@ -1612,6 +1614,8 @@ namespace ZendeZa
                 try
                 {
                     string ShowTweets = DownloadData(getShowUrl);
+                    cea.RequestStatus = StatusList.ParseStatusJson("[" + ShowTweets + "]")[0];
+                    cea.ResultBody = ShowTweets;
                     cea.Success = true;
                 }
                 catch

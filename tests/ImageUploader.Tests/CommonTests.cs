@@ -21,7 +21,9 @@ namespace ImageUploader.Tests
             Assert.Equal(JsonItemType.Object, list["o"].Type);
             Assert.Equal("true", ((JsonList)list["o"].Value)["b"].Value);
             Assert.Equal(2, ((JsonList)list["l"].Value).Count);
-            Assert.Equal("{\"a\":\"x\\/y\",\"n\":12,\"o\":{\"b\":\"true\"},\"l\":[1,2]}", Json.Serialize(list));
+            Assert.Equal("{\"a\":\"x\\/y\",\"n\":12,\"o\":{\"b\":true},\"l\":[1,2]}", Json.Serialize(list));
+            foreach (var json in new[] { "{\"n\":42,\"tags\":[\"a\",\"b\"],\"obj\":{\"k\":\"v\",\"m\":1}}", "[\"x\",\"y\"]" })
+                Assert.Equal(json, Json.Serialize(Json.ParseTwitterJson(json)));
             Assert.Empty(Json.ParseTwitterJson("[]"));
         }
 

@@ -175,6 +175,48 @@ namespace ImageUploader.Tests
         }
 
         [Fact]
+        public void AFileReachingTheWatchedFolderJoinsTheOpenPostingWindow()
+        {
+            var image = File.ReadAllBytes(TestFiles.Image(TestFiles.NewFolder(), "a.png", 40, 30, Rectangle.Empty));
+            var first = Path.Combine(folder, "first.png");
+            var second = Path.Combine(folder, "second.png");
+            using (var form = Open(Setting(folder)))
+            {
+                var shown = new List<List<string>>();
+                File.WriteAllBytes(first, image);
+                Ui.RunUntil(() => shown.Any(), window =>
+                {
+                    var post = window as frmPost2;
+                    if (post == null)
+                        return;
+                    // The second file is written in two halves, a second apart.
+                    File.WriteAllBytes(second, image.Take(20).ToArray());
+                    var rest = DateTime.Now.AddSeconds(1);
+                    var until = DateTime.Now.AddSeconds(15);
+                    var poll = new Timer { Interval = 100 };
+                    poll.Tick += (s, e) =>
+                    {
+                        if (rest < DateTime.Now)
+                        {
+                            File.WriteAllBytes(second, image);
+                            rest = DateTime.MaxValue;
+                        }
+                        var waiting = Application.OpenForms.OfType<frmWaitInfomation>().Any();
+                        if ((post.UploadImages.Count == 2 && !waiting) || DateTime.Now > until)
+                        {
+                            poll.Dispose();
+                            shown.Add(post.UploadImages);
+                            post.Close();
+                        }
+                    };
+                    poll.Start();
+                });
+                Assert.Equal(new List<string> { first, second }, shown.Single());
+                Assert.False(Application.OpenForms.OfType<frmWaitInfomation>().Any());
+            }
+        }
+
+        [Fact]
         public void ACopiedImageIsSavedIntoTheWatchedFolderAndPosted()
         {
             var setting = Setting(folder);

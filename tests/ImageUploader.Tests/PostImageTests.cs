@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Imaging;
 using Xunit;
 
 namespace ImageUploader.Tests
@@ -73,6 +74,22 @@ namespace ImageUploader.Tests
                 Assert.Equal(new Size(50, 100), rotated.Size);
                 Assert.Equal(Color.Red.ToArgb(), rotated.GetPixel(0, 0).ToArgb());
                 Assert.Equal(Color.Red.ToArgb(), rotated.GetPixel(49, 99).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void AJpegRotatesAgainAfterItIsDrawn()
+        {
+            var image = new PostImage2();
+            image.LoadImage(TestFiles.Image(TestFiles.NewFolder(), "photo.jpg", 300, 500, new Rectangle(0, 0, 300, 100), ImageFormat.Jpeg), 800);
+
+            image.Rotate90();
+            image.Rotate90();
+
+            using (var rotated = image.GetImage(false, false))
+            {
+                Assert.Equal(new Size(300, 500), rotated.Size);
+                Assert.True(rotated.GetPixel(150, 450).G < 50 && rotated.GetPixel(150, 50).G > 200);
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -85,9 +86,9 @@ namespace ImageUploader.Tests
             }
             Assert.Equal("https://twitter.com/alice/status/" + posted.Id, ZendeZa.TwitterUtility.GetTweetURL(posted));
 
-            var withMedia = Json.ParseTwitterJson(twitter.SimpleSend("in one request", 0, new[] { files[0] }));
+            var withMedia = Json.ParseTwitterJson(twitter.SimpleSend("in one request", 0, files.ToArray()));
             Assert.Equal("in one request", withMedia["text"].Value);
-            Assert.Single((JsonList)((JsonList)withMedia["entities"].Value)["media"].Value);
+            Assert.Equal(2, ((JsonList)((JsonList)withMedia["entities"].Value)["media"].Value).Count);
         }
 
         [Fact]
@@ -116,7 +117,7 @@ namespace ImageUploader.Tests
             Assert.Contains("\"retweeted_status\"", Wait(done => alice.Retweet(bobs, done)).ResultBody);
             Assert.True(Wait(done => alice.Favorite(bobs, done)).Success);
             Assert.True(Wait(done => alice.UnFavorite(bobs, done)).Success);
-            Assert.True(Wait(done => alice.GetStatus(ZendeZa.TwitterUtility.GetTweetURL(bobs), done)).Success);
+            Assert.Equal(bobs.Id, Wait(done => alice.GetStatus(ZendeZa.TwitterUtility.GetTweetURL(bobs), done)).RequestStatus.Id);
             Assert.False(Wait(done => alice.GetStatus("https://example.com/", done)).Success);
             Assert.False(Wait(done => alice.Delete(bobs, done)).Success);
             Assert.True(Wait(done => alice.Delete(own, done)).Success);
@@ -138,6 +139,48 @@ namespace ImageUploader.Tests
             Assert.False(Wait(done => alice.RemoveFromList("bob", "alice", listId.ToString(), done)).Success);
             Assert.True(Wait(done => alice.AddToList("poittweet_user", listId, done)).Success);
             Assert.False(Wait(done => alice.RemoveFromList("bob", "alice", "family", done)).Success);
+        }
+
+        [Fact]
+        public void AListIsReadUpdatedAndDeletedByItsName()
+        {
+            var bobs = Post(StandIn.SignIn("bob"), "bob in a list");
+            var alice = StandIn.SignIn("alice");
+            var name = "list" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var listId = ulong.Parse((string)Json.ParseTwitterJson(alice.PostData(alice.CreateCreateListUrl(name, false, "")))["id"].Value);
+            Assert.True(Wait(done => alice.AddToList("bob", listId, done)).Success);
+
+            Assert.Contains("\"slug\":\"" + name + "\"", alice.DownloadData(alice.CreateListListUrl()));
+            Assert.Contains("\"lists\":[]", alice.DownloadData(alice.CreateListSubscriptionsUrl()));
+            Assert.Equal(bobs.Id, StatusList.ParseStatusJson(alice.DownloadData(alice.CreateListStatusesUrl(name)))[0].Id);
+            var updated = Json.ParseTwitterJson(alice.PostData(alice.CreateUpdateListUrl(name, true, "changed")));
+            Assert.Equal("private", updated["mode"].Value);
+            Assert.Equal("changed", updated["description"].Value);
+            alice.PostData(alice.CreateDeleteListUrl(name));
+            Assert.Throws<WebException>(() => alice.DownloadData(alice.CreateListStatusesUrl(name)));
+        }
+
+        [Fact]
+        public void ReadsAnswerFromTheStandInsStateAndReportTheRateLimit()
+        {
+            var own = Post(StandIn.SignIn("alice"), "to be retweeted");
+            var bob = StandIn.SignIn("bob");
+            Wait(done => bob.Retweet(own, done));
+            bob.PostData(bob.CreateBlockingCreateURL("poittweet_user"));
+            var blocked = Json.ParseTwitterJson(bob.DownloadData(bob.CreateUserProfileUrl(0, "poittweet_user")));
+            Assert.Equal("poittweet_user", blocked["screen_name"].Value);
+            Assert.Contains("\"ids\":[" + blocked["id"].Value + "]", bob.DownloadData(bob.CreateBlockingIDSURL()));
+            Assert.Equal("[]", bob.DownloadData(bob.CreateBlockingRetweetIDSURL()));
+            Assert.Contains("\"ids\":[]", bob.DownloadData(bob.CreateFriendshipIncoming()));
+            Assert.Contains("\"ids\":[]", bob.DownloadData(bob.CreateFriendshipOutgoing()));
+
+            var alice = StandIn.SignIn("alice");
+            APILimitEventArgs report = null;
+            alice.ApiLimitReport += (sender, e) => report = e;
+            Assert.Equal(own.Id, StatusList.ParseStatusJson(alice.DownloadData(alice.CreateRetweetedOfMeRequestURL()))[0].Id);
+            Assert.Equal(180, report.APILateLimit);
+            Assert.Equal(179, report.APILateCount);
+            Assert.Equal(179, alice.APICount);
         }
 
         [Fact]
@@ -210,9 +253,13 @@ namespace ImageUploader.Tests
             setting.ScreenName = "alice";
             setting.ShowPostResult = false;
             setting.SaveSetting();
-            var file = TestFiles.Image(folder, "window.png", 60, 40, new Rectangle(0, 0, 10, 10));
+            var files = new List<string>
+            {
+                TestFiles.Image(folder, "window.png", 60, 40, new Rectangle(0, 0, 10, 10)),
+                TestFiles.Image(folder, "photo.jpg", 60, 40, new Rectangle(0, 0, 10, 10), ImageFormat.Jpeg),
+            };
 
-            using (var window = new frmPost2(new List<string> { file }, 800))
+            using (var window = new frmPost2(files, 800))
             {
                 window.Shown += (s, e) =>
                 {
@@ -227,6 +274,12 @@ namespace ImageUploader.Tests
             Assert.Equal("確認", Ui.Messages.Last());
             var posted = Json.ParseTwitterJson(alice.DownloadData(alice.CreateUserTimelineRequestURL(0, "alice", 0, 0, 1)));
             Assert.Equal("from the window #poittweet", ((JsonList)posted[0].Value)["text"].Value);
+            var media = (JsonList)((JsonList)((JsonList)posted[0].Value)["entities"].Value)["media"].Value;
+            using (var client = new WebClient())
+            {
+                Assert.Equal(new byte[] { 0x89, 0x50 }, client.DownloadData((string)((JsonList)media[0].Value)["media_url_https"].Value).Take(2));
+                Assert.Equal(new byte[] { 0xFF, 0xD8 }, client.DownloadData((string)((JsonList)media[1].Value)["media_url_https"].Value).Take(2));
+            }
             Assert.Empty(Directory.GetFiles(settingsFolder, "tmpFile*"));
         }
     }

@@ -30,9 +30,9 @@ namespace ImageUploader.Tests
         }
 
         /// <summary>
-        /// A white image with a red block, saved as PNG.
+        /// A white image with a red block, saved as PNG unless another format is given.
         /// </summary>
-        public static string Image(string folder, string name, int width, int height, Rectangle red)
+        public static string Image(string folder, string name, int width, int height, Rectangle red, ImageFormat format = null)
         {
             var path = Path.Combine(folder, name);
             using (var bitmap = new Bitmap(width, height))
@@ -40,7 +40,7 @@ namespace ImageUploader.Tests
             {
                 g.Clear(Color.White);
                 g.FillRectangle(Brushes.Red, red);
-                bitmap.Save(path, ImageFormat.Png);
+                bitmap.Save(path, format ?? ImageFormat.Png);
             }
             return path;
         }
