@@ -605,7 +605,7 @@ class Handler(BaseHTTPRequestHandler):
             with LOCK:
                 me = self.authenticate(svc, method, target.path, pairs, params, auth)
                 if method == "GET" and auth == "access":
-                    self.extra_headers = svc.rate_limit(params["oauth_token"], pattern.pattern)
+                    self.extra_headers = svc.rate_limit(params["oauth_token"], re.sub(r"\d+", ":id", target.path))
                 result = func(svc, self, params, me, m)
             if isinstance(result, tuple) and result[0] == "bytes":
                 self.send(200, result[1][0], result[1][1])
