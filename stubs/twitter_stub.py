@@ -482,11 +482,16 @@ def list_create(svc, req, params, me, m):
     return svc.list_json(lst, req.host)
 
 
-@route("POST", r"/1\.1/lists/members/(create|destroy)\.json")
-def list_members(svc, req, params, me, m):
+def owned_list(svc, params, me):
     lst = svc.find_list(params, me)
     if lst["owner"] != me["id"]:
         raise ApiError(403, 220, "Your credentials do not allow access to this resource.")
+    return lst
+
+
+@route("POST", r"/1\.1/lists/members/(create|destroy)\.json")
+def list_members(svc, req, params, me, m):
+    lst = owned_list(svc, params, me)
     target = svc.user_by_name(params.get("screen_name", ""))
     if m.group(1) == "create" and target["id"] not in lst["members"]:
         lst["members"].append(target["id"])
@@ -495,13 +500,6 @@ def list_members(svc, req, params, me, m):
             raise not_found("The user is not a member of this list.")
         lst["members"].remove(target["id"])
     return svc.list_json(lst, req.host)
-
-
-def owned_list(svc, params, me):
-    lst = svc.find_list(params, me)
-    if lst["owner"] != me["id"]:
-        raise ApiError(403, 220, "Your credentials do not allow access to this resource.")
-    return lst
 
 
 @route("POST", r"/1\.1/lists/update\.json")

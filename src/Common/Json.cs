@@ -355,15 +355,7 @@ namespace Common
                 }
                 else
                 {
-                    // Only items of an object have a name, and only strings are quoted.
-                    if (item.Name != "")
-                        sw.Write("\"" + escapeString(item.Name) + "\":");
-                    if (item.Type == JsonItemType.String)
-                    {
-                        sw.Write("\"" + escapeString(item.Value as string) + "\"");
-                    }
-                    else
-                        sw.Write(escapeString(item.Value as string) + "");
+                    WriteJsonScalar(sw, item);
                 }
             }
             if (data.Count > 0) sw.Write(reval);
@@ -409,19 +401,26 @@ namespace Common
                 }
                 else
                 {
-                    // Only items of an object have a name, and only strings are quoted.
-                    if (item.Name != "")
-                        sw.Write("\"" + escapeString(item.Name) + "\":");
-                    if (item.Type == JsonItemType.String)
-                        sw.Write("\"" + escapeString(item.Value as string) + "\"");
-                    else
-                        sw.Write(escapeString(item.Value as string));
+                    WriteJsonScalar(sw, item);
                 }
             }
             if (target.Type == JsonItemType.Array)
                 sw.Write("]");
             else if (target.Type == JsonItemType.Object)
                 sw.Write("}");
+        }
+
+        /// <summary>
+        /// Only items of an object have a name, and only strings are quoted.
+        /// </summary>
+        private static void WriteJsonScalar(StringWriter sw, JsonItem item)
+        {
+            if (item.Name != "")
+                sw.Write("\"" + escapeString(item.Name) + "\":");
+            if (item.Type == JsonItemType.String)
+                sw.Write("\"" + escapeString(item.Value as string) + "\"");
+            else
+                sw.Write(escapeString(item.Value as string));
         }
 
 

@@ -777,6 +777,8 @@ namespace ImageUploader
                     // in one post do not overwrite each other.
                     string tmpFileName = string.Format("tmpFile{0}.{1}",tmpCount,format);
 
+                    System.Drawing.Imaging.ImageFormat imageFormat = png ? System.Drawing.Imaging.ImageFormat.Png : System.Drawing.Imaging.ImageFormat.Jpeg;
+
                     //テンポラリに保存
                     string savePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                     "PoitTweet", tmpFileName);
@@ -787,11 +789,11 @@ namespace ImageUploader
                     // otherwise GetImage picks them itself.
                     if(SettingManager.Instance.FooterBarColorFix)
                     {
-                        uploadImage.GetImage(png,checkBoxAddFooterBar.Checked,name,SettingManager.Instance.FixColorFore,SettingManager.Instance.FixColorBack).Save(savePath, png ? System.Drawing.Imaging.ImageFormat.Png : System.Drawing.Imaging.ImageFormat.Jpeg);
+                        uploadImage.GetImage(png,checkBoxAddFooterBar.Checked,name,SettingManager.Instance.FixColorFore,SettingManager.Instance.FixColorBack).Save(savePath, imageFormat);
                     }
                     else
                     {
-                        uploadImage.GetImage(png,checkBoxAddFooterBar.Checked,name).Save(savePath, png ? System.Drawing.Imaging.ImageFormat.Png : System.Drawing.Imaging.ImageFormat.Jpeg);
+                        uploadImage.GetImage(png,checkBoxAddFooterBar.Checked,name).Save(savePath, imageFormat);
                     }
                     
                         
