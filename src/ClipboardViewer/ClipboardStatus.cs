@@ -79,6 +79,11 @@ namespace ClipboardViewer
 
         private static Image getClipboardImage()
         {
+            // Monoのクリップボードは画像を渡さず、他のアプリケーションが持つ大きな画像では1回の問い合わせに1分以上かかる
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                return null;
+            }
             try
             {
                 return Clipboard.ContainsImage() ? Clipboard.GetImage() : null;
@@ -86,11 +91,6 @@ namespace ClipboardViewer
             catch (System.Runtime.InteropServices.ExternalException)
             {
                 // 他のアプリケーションがクリップボードを使用中
-                return null;
-            }
-            catch (ExecutionEngineException)
-            {
-                // Monoは他のアプリケーションがコピーした画像を読めない
                 return null;
             }
         }
