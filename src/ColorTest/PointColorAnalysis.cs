@@ -30,6 +30,7 @@ namespace ColorTest
 			ColorList = new List<Color>();
 			//ざっくりの場合
 			ColorAnalysis(target, 10, true);
+			ColorList.AddRange(this.TopMostColors);
 			// Throws if the bitmap has no pixels, because TopMostColors is then empty.
 			BackColor = this.TopMostColors[0];
 			// A greyish top colour, with saturation below 0.3, is replaced by the first more
@@ -63,9 +64,9 @@ namespace ColorTest
 			double kyori;
 			foreach (Color col in this.TopMostColors)
 			{
-				sabunR = col.R - tempColor.R;
-				sabunG = col.G - tempColor.G;
-				sabunB = col.B - tempColor.B;
+				sabunR = col.R - BackColor.R;
+				sabunG = col.G - BackColor.G;
+				sabunB = col.B - BackColor.B;
 				kyori = Math.Sqrt(sabunR * sabunR + sabunG * sabunG + sabunB * sabunB);
 				if (kyori > colorDistance)
 				{
@@ -115,17 +116,19 @@ namespace ColorTest
 		/// <returns>選ばれた色</returns>
 		public Color GetImageColor()
 		{
-			// Hue 0, meaning red or achromatic, is left out of the sum but still counts in the
-			// divisor; an empty ColorList gives NaN.
+			// Hue 0, meaning red or achromatic, is left out of both the sum and the divisor; with
+			// no other colour the average is NaN.
 			var avg = 0f;
+			int hueCount = 0;
 			foreach (Color col in this.ColorList)
 			{
 				if (col.GetHue() != 0)
 				{
 					avg += col.GetHue();
+					hueCount++;
 				}
 			}
-			avg = avg / ColorList.Count;
+			avg = avg / hueCount;
 			Console.WriteLine("平均HUE:{0:0.00}", avg);
 
 			Color TopColor = Color.Black;

@@ -22,9 +22,10 @@ namespace Common
         public static bool IsGotWriteAccessPermission(string path)
         {
             FileSystemAccessRule currentRule = GetCurrentAccessRule(path);
-            // Only the first rule matching the user or one of their groups is examined. With no
-            // match, or without all Write bits, the result is false.
-            return currentRule != null &&
+            // Only the first rule on writing that matches the user or one of their groups is
+            // examined; deny rules come first in a file's list. With no match, a deny rule, or
+            // without all Write bits, the result is false.
+            return currentRule != null && currentRule.AccessControlType == AccessControlType.Allow &&
                 (currentRule.FileSystemRights & FileSystemRights.Write) == FileSystemRights.Write;
         }
 
@@ -37,11 +38,14 @@ namespace Common
                 true, // 継承された規則を含める
                 typeof(SecurityIdentifier)).OfType<FileSystemAccessRule>();// SIDで取得
             // 該当する識別情報の検索
-            WindowsIdentity id = WindowsIdentity.GetCurrent();
-            // The current user's own SID is checked together with every group SID of the process
-            // token.
-            var sids = new[] { id.User }.Concat(id.Groups);
-            return rules.FirstOrDefault(rule => sids.Contains(rule.IdentityReference));
+            using (WindowsIdentity id = WindowsIdentity.GetCurrent())
+            {
+                // The current user's own SID is checked together with every group SID of the
+                // process token, and only rules that grant or deny some of the write rights count.
+                var sids = new[] { id.User }.Concat(id.Groups);
+                return rules.FirstOrDefault(rule => sids.Contains(rule.IdentityReference) &&
+                    (rule.FileSystemRights & FileSystemRights.Write) != 0);
+            }
         }
     }
 }

@@ -131,8 +131,8 @@ namespace Common
         /// <returns>変換したクラスを返す</returns>
         private static JsonList parseTwitterJson(string data)
         {
-            // Empty top-level containers are handled here only when the text is exactly "{}" or
-            // "[]". Otherwise the final append below would give one empty entry.
+            // The final append below skips a container in which nothing was read, so "{}" and "[]"
+            // need no parse.
             if (data == "{}" || data == "[]") return new JsonList();
             int pos = 0;
             var ji = ParseJsonSub(data, ref pos);
@@ -186,9 +186,8 @@ namespace Common
                     switch (tmp)
                     {
                         case ":":
-                            // Everything outside quotes, including whitespace, accumulates in
-                            // data_str, which is why JsonList.Add trims names.
-                            data_name = (string)data_str;
+                            // Everything outside quotes but whitespace accumulates in data_str.
+                            data_name = Regex.Unescape((string)data_str);
                             // Quoted names set String type, so the type resets here. Unquoted
                             // values such as numbers, true or null stay Numeric and keep their raw
                             // text.
@@ -200,10 +199,9 @@ namespace Common
                             {
                                 try
                                 {
-                                    // This drops the backslash before any character other than a
-                                    // quote, backslash, b, f, n, r, t or u. For example, \/
-                                    // becomes / while \n stays two characters.
-                                    data_str = Regex.Replace((string)data_str, @"\\([^""\\bfnrtu])", "$1");
+                                    // Escapes are kept as read and decoded here as for the last
+                                    // element, so \n becomes a newline and \/ becomes /.
+                                    data_str = Regex.Unescape((string)data_str);
                                     buff.Value = data_str;
                                 }
                                 catch
@@ -222,6 +220,8 @@ namespace Common
                             buff = null;
                             buff = new JsonItem();
                             data_str = "";
+                            // Each element has its own kind, as after a name.
+                            data_type = JsonItemType.Numeric;
                             break;
                         case "{":
                             //再帰
@@ -241,22 +241,17 @@ namespace Common
                             esclaoploop = true;
                             break;
                         default:
-                            data_str += tmp;
+                            // Whitespace between tokens is no part of a value.
+                            if (!char.IsWhiteSpace(tmp, 0))
+                                data_str += tmp;
                             break;
                     }
                 }
                 else if (esclaoploop)//エスケープ中
                 {
-                    // An escaped quote or backslash is stored bare. Any other escaped character
-                    // keeps its backslash for the later replacement.
-                    if (tmp == "\\" || tmp == "\"")
-                    {
-                        data_str += tmp;
-                    }
-                    else
-                    {
-                        data_str += "\\" + tmp;
-                    }
+                    // Every escape keeps its backslash, so that Regex.Unescape decodes each one
+                    // once, an escaped backslash included.
+                    data_str += "\\" + tmp;
                     esclaoploop = false;
                 }
                 else
@@ -276,20 +271,23 @@ namespace Common
                 }
                 pos += 1;
             }
-            //最後の要素を回収。
-            if (data_type == JsonItemType.String)
+            //最後の要素を回収。空のコンテナには要素がない。
+            if (data_type != JsonItemType.Numeric || (string)data_str != "")
             {
-                // Regex.Unescape turns sequences such as \n into the actual characters.
-                data_str = Regex.Unescape((string)data_str);
-                buff.Value = data_str;
+                if (data_type == JsonItemType.String)
+                {
+                    // Regex.Unescape turns sequences such as \n into the actual characters.
+                    data_str = Regex.Unescape((string)data_str);
+                    buff.Value = data_str;
+                }
+                else
+                {
+                    buff.Value = data_str;
+                }
+                buff.Name = data_name;
+                buff.Type = data_type;
+                jil.Add(buff);
             }
-            else
-            {
-                buff.Value = data_str;
-            }
-            buff.Name = data_name;
-            buff.Type = data_type;
-            jil.Add(buff);
             buff = null;
             buff = new JsonItem();
             data_str = "";
@@ -367,10 +365,9 @@ namespace Common
 
         public static void WriteJson(string fileName, JsonList data)
         {
-            // StreamWriter overwrites the file and writes UTF-8.
-            StreamWriter sw = new StreamWriter(fileName);
-            sw.Write(Serialize(data));
-            sw.Close();
+            // StreamWriter overwrites the file and writes UTF-8; it is closed even when Serialize throws.
+            using (StreamWriter sw = new StreamWriter(fileName))
+                sw.Write(Serialize(data));
         }
 
 
@@ -434,10 +431,13 @@ namespace Common
             string str = "";
             if (value != null)
             {
-                str = value.Replace("\"", "\\\"");
+                // The backslash comes first, so the escapes added below are not escaped again.
+                str = value.Replace("\\", "\\\\");
+                str = str.Replace("\"", "\\\"");
                 str = str.Replace("/", "\\/");
                 str = str.Replace("<", "\\u003C");
                 str = str.Replace(">", "\\u003E");
+                str = Regex.Replace(str, @"[\u0000-\u001F]", m => "\\u" + ((int)m.Value[0]).ToString("X4"));
                 return str;
             }
             return "";

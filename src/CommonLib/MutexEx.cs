@@ -102,6 +102,14 @@ namespace CommonLib
             {
                 eventCall(str);
             }
+
+            /// <summary>
+            /// No lease: the published object lives as long as the first instance runs.
+            /// </summary>
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
         }
     }
 }

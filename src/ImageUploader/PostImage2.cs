@@ -53,9 +53,10 @@ namespace ImageUploader
             set
             {
                 // A new limit changes the preview size, so the bitmap is rebuilt and
-                // RefreshImageWithResize fires.
+                // RefreshImageWithResize fires; before an image is loaded there is none to rebuild.
                 _maxLength = value;
-                UpdatePreviewWithResize();
+                if (originalImage != null)
+                    UpdatePreviewWithResize();
             }
         }
 
@@ -66,7 +67,8 @@ namespace ImageUploader
             {
                 // The setter rebuilds the preview the same way as MaxLength.
                 _showResizePer = value;
-                UpdatePreviewWithResize();
+                if (originalImage != null)
+                    UpdatePreviewWithResize();
             }
         }
 
@@ -122,6 +124,8 @@ namespace ImageUploader
             // before the new image and pen layer exist. ClearTriming below rebuilds it once.
             _maxLength = maxLength;
             OriginalFilePath = filePath;
+            // An earlier image, its pen layer and preview are released before new ones replace them.
+            Dispose();
             // libgdiplus ends the process when a bitmap read straight from a file is rotated after it was drawn; a copy rotates safely.
             using (Bitmap loaded = new Bitmap(filePath))
                 originalImage = new Bitmap(loaded);
@@ -148,8 +152,8 @@ namespace ImageUploader
             Point orSp;
             Point orEp;
 
-            // Preview points are divided by the show factor and truncated. With a factor of 0.5,
-            // (100, 40) maps to (200, 80).
+            // Preview points are divided by the show factor and truncated, then moved by the crop
+            // origin. With a factor of 0.5 and no crop, (100, 40) maps to (200, 80).
             orSp = getOriginalPointFromShowSize(startPoint);
             orEp = getOriginalPointFromShowSize(endPoint);
 
@@ -440,14 +444,16 @@ namespace ImageUploader
         }
 
         /// <summary>
-        /// プレビュー作業域画面上での座標から実際のトリミング後の画像の座標を取得する
+        /// プレビュー作業域画面上での座標から元画像（ペン画像）上の座標を取得する
         /// </summary>
         /// <param name="showPoint"></param>
         /// <returns></returns>
         private Point getOriginalPointFromShowSize(Point showPoint)
         {
+            // The preview shows the crop only, so its origin is added to reach the pen layer,
+            // which has the size of the whole original.
             double per = getShowPer();
-            return new Point((int)(showPoint.X / per), (int)(showPoint.Y / per));
+            return new Point((int)(showPoint.X / per) + trimingArea.X, (int)(showPoint.Y / per) + trimingArea.Y);
         }
 
         /// <summary>
@@ -523,6 +529,10 @@ namespace ImageUploader
                 _penGraphic.Dispose();
             if (penImage != null)
                 penImage.Dispose();
+            if (showImageGraphic != null)
+                showImageGraphic.Dispose();
+            if (ShowImage != null)
+                ShowImage.Dispose();
         }
         #endregion
     }

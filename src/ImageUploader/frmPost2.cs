@@ -515,20 +515,20 @@ namespace ImageUploader
 							}
 
 							// A drag up or left gives a negative size, so the origin moves to the
-							// current point and the size is flipped. Example: a press at (100,50)
-							// and a move to (40,20) gives the rectangle (40,20,60,30).
+							// clamped current point and the size is flipped. Example: a press at
+							// (100,50) and a move to (40,20) gives the rectangle (40,20,60,30).
 							int width = x2 - x;
 							int height = y2 - y;
 
 							if (width < 0)
 							{
-								x = e.X;
+								x = x2;
 								width *= -1;
 							}
 
 							if (height < 0)
 							{
-								y = e.Y;
+								y = y2;
 								height *= -1;
 							}
 
@@ -741,6 +741,7 @@ namespace ImageUploader
         {
             Cursor.Current = Cursors.WaitCursor;
             bool result = false;
+            List<string> imageFilesPath=new List<string>();
 
             try
             {
@@ -754,7 +755,6 @@ namespace ImageUploader
 
                 int tmpCount = 0;
 
-                List<string> imageFilesPath=new List<string>();
 
                 foreach(var uploadImage in _postImages)
                 {
@@ -859,13 +859,6 @@ namespace ImageUploader
                 // keeps it for the next try.
                 _InReplyTo = "";
 
-
-                //テンポラリを削除
-                foreach (var item in imageFilesPath)
-                {
-                    File.Delete(item);
-                }
-
             }
             catch (Exception ex)
             {
@@ -876,6 +869,12 @@ namespace ImageUploader
             finally
             {
                 Cursor.Current = Cursors.Default;
+
+                //テンポラリを削除（投稿に失敗したときも）
+                foreach (var item in imageFilesPath)
+                {
+                    File.Delete(item);
+                }
             }
             // The form is closed after the finally block so the cursor is already restored and any
             // error message has been shown first.
@@ -1103,7 +1102,7 @@ namespace ImageUploader
 			{
 				_tool = 2;
 				checkBoxPen.Checked = false;
-				checkBoxEraser.Checked = false;
+				checkBoxTriming.Checked = false;
 			}
 		}
 	}

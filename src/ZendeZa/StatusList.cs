@@ -183,6 +183,8 @@ namespace ZendeZa {
 						// The placeholder is one ID and one millisecond older than the oldest new
 						// post, e.g. ID 1000 gives 999, so it sorts just below it.
 						DateTime stampTime = result[result.Count - 1].Created_at.AddMilliseconds( -1 );
+						// Sorted first, so that the older post held next to it is the one that follows.
+						base.Sort();
 						int addIndex = IndexOf( result[result.Count - 1] );
 						if( addIndex < Count ) {
 							// The row is added only at the end of the list or where a gap older
@@ -213,8 +215,8 @@ namespace ZendeZa {
 		/// </summary>
 		public void AddLastReadNext() {
 			//一番下にReadNext以外がある場合
-			if( Count > 0 && this[Count - 1].Type != Status.StatusType.ReadNext ) {
-				lock( blockingObject ) {
+			lock( blockingObject ) {
+				if( Count > 0 && this[Count - 1].Type != Status.StatusType.ReadNext ) {
 					// Skipped when the last row is already a placeholder, so repeated calls add
 					// only one.
 					ulong nextId = this[Count - 1].Id - 1;
@@ -309,8 +311,11 @@ namespace ZendeZa {
 		/// </summary>
 		/// <returns></returns>
 		public object Clone() {
-			// Shallow copy: the clone shares elements and the lock object with this list.
-			StatusList newObj = (StatusList)this.MemberwiseClone();
+			// Shallow copy: the clone shares the elements but holds them in a list and lock of its
+			// own, so adding to or removing from one leaves the other as it was.
+			StatusList newObj = new StatusList();
+			newObj.SortOrder = this.SortOrder;
+			newObj.AddRange( this );
 			return newObj;
 		}
 

@@ -404,7 +404,7 @@ namespace ZendeZa
             bool trim_user = false, bool include_entities = true, bool include_rts = false, string format = "json")
         {
             string URL = USER_TIMELINE_URL + format;
-            string PostPrams = getStandardPrams(user_id, screen_name, since_id, max_id, count, page, "", trim_user, include_entities, false);
+            string PostPrams = getStandardPrams(user_id, screen_name, since_id, max_id, count, page, "", trim_user, include_entities, include_rts);
 
             return URL + PostPrams;
         }
@@ -414,7 +414,7 @@ namespace ZendeZa
         {
             string URL = MENTIONS_URL + format;
 
-            string PostPrams = getStandardPrams(0, "", since_id, max_id, count, page, "", trim_user, include_entities, false);
+            string PostPrams = getStandardPrams(0, "", since_id, max_id, count, page, "", trim_user, include_entities, include_rts);
 
             return URL + PostPrams;
         }
@@ -733,8 +733,9 @@ namespace ZendeZa
 
             string PostPrams = getPostPrams(0, 0, "", "", "", 0, "", "", "", false, false, include_entities);
             // FAV_ADD_URL already has "?id=", so the leading '?' of the built query becomes '&'.
-            // For example "?include_entities=t" becomes "&include_entities=t".
-            PostPrams = "&" + PostPrams.Substring(1);
+            // For example "?include_entities=t" becomes "&include_entities=t"; an empty query stays empty.
+            if (PostPrams != "")
+                PostPrams = "&" + PostPrams.Substring(1);
 
             URL = FAV_ADD_URL.Replace("%1", id.ToString()) + PostPrams;
             return URL;
@@ -751,7 +752,8 @@ namespace ZendeZa
             string PostPrams = getPostPrams(0, 0, "", "", "", 0, "", "", "", false, trim_user, include_entities);
             // This makes the same '?' to '&' swap as CreateFavoritesURL, because the template
             // already starts the query.
-            PostPrams = "&" + PostPrams.Substring(1);
+            if (PostPrams != "")
+                PostPrams = "&" + PostPrams.Substring(1);
 
             URL = FAV_REMOVE_URL.Replace("%1", id.ToString()) + PostPrams;
             return URL;
@@ -1246,11 +1248,10 @@ namespace ZendeZa
 
                     //リクエストストリームを閉じる
                     stream.Close();
-                    //POSTするためのつなぎ
-                    HttpWebResponse tuna_res = (HttpWebResponse)req.GetResponse();
-
                     try
                     {
+                        //POSTするためのつなぎ（サーバーエラーは下で再送する）
+                        HttpWebResponse tuna_res = (HttpWebResponse)req.GetResponse();
                         WebResponse res = req.GetResponse();
 
                         StreamReader sr = new StreamReader(res.GetResponseStream());
@@ -1281,6 +1282,8 @@ namespace ZendeZa
                                 {
                                     throw e;
                                 }
+                                // The same file is sent again.
+                                i--;
                             }
                             else
                             {
@@ -1488,14 +1491,10 @@ namespace ZendeZa
 
                 //リクエストストリームを閉じる
                 stream.Close();
-                //POSTするためのつなぎ
-                HttpWebResponse tuna_res = (HttpWebResponse)req.GetResponse();
-
-
-
-
                 try
                 {
+                    //POSTするためのつなぎ（サーバーエラーは下で再送する）
+                    HttpWebResponse tuna_res = (HttpWebResponse)req.GetResponse();
                     WebResponse res = req.GetResponse();
 
                     StreamReader sr = new StreamReader(res.GetResponseStream());

@@ -103,12 +103,12 @@ namespace ZendeZa
         {
             lock (_lockObject)
             {
-                // friendsIDS is assumed to be non-null whenever friends is non-null; Clear and the
-                // constructors leave both null together.
+                // friends may exist without friendsIDS, as the Friends property creates the list
+                // alone, so the IDs start again from a new list.
                 if (friends != null)
                 {
                     friends.Clear();
-                    friendsIDS.Clear();
+                    friendsIDS = new List<UInt64>();
                 }
                 else
                 {
@@ -128,10 +128,11 @@ namespace ZendeZa
         {
             lock (_lockObject)
             {
+                // followers may exist without followersIDS, as for friends.
                 if (followers != null)
                 {
                     followers.Clear();
-                    followersIDS.Clear();
+                    followersIDS = new List<UInt64>();
                 }
                 else
                 {
@@ -317,6 +318,8 @@ namespace ZendeZa
             }
             catch
             {
+                // A part of the IDs is not kept as if it were all; GetFollowers fetches an empty list again.
+                followersIDS.Clear();
             }
             return followersIDS;
         }
@@ -343,6 +346,8 @@ namespace ZendeZa
             }
             catch
             {
+                // As for followers, a failed paging gives no IDs.
+                friendsIDS.Clear();
             }
             return friendsIDS;
         }

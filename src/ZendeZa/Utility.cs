@@ -95,7 +95,8 @@ namespace ZendeZa
         public static void OpenUrlOnBrowser(IWin32Window owner, string url, bool isCheckUrl, string webBrowser)
         {
             string URL = url.Trim();
-            if (!Regex.IsMatch(URL, "http(s)?://"))
+            // Only a text that starts with the web scheme is opened as it is.
+            if (!Regex.IsMatch(URL, "^http(s)?://"))
             {
                 URL = "http://" + URL;
             }
@@ -115,7 +116,7 @@ namespace ZendeZa
                     hwRes.Close();
                     // Confirmation is asked for only when a redirect led to a different address;
                     // Cancel is the default button.
-                    if (URL != location)
+                    if (new Uri(URL).AbsoluteUri != location)
                     {
                         String s1 = "次のURLを開きます。" + "\n" + location + "\nよろしいですか？";
                         String s2 = "確認";
@@ -170,11 +171,14 @@ namespace ZendeZa
                 // HTTP methods are case-sensitive, so this sends a lowercase "get".
                 myHttpWebRequest2.Method = "get";
                 myHttpWebRequest2.AutomaticDecompression = DecompressionMethods.Deflate | DecompressionMethods.GZip;
-                WebResponse WebResponse1 = myHttpWebRequest2.GetResponse();
-                StreamReader stReadOut = new StreamReader(WebResponse1.GetResponseStream());
-                s2 = stReadOut.ReadToEnd();
-                stReadOut.Close();
-                stReadOut.Dispose();
+                // The response is closed even when reading it fails.
+                using (WebResponse WebResponse1 = myHttpWebRequest2.GetResponse())
+                using (StreamReader stReadOut = new StreamReader(WebResponse1.GetResponseStream()))
+                {
+                    s2 = stReadOut.ReadToEnd();
+                    stReadOut.Close();
+                    stReadOut.Dispose();
+                }
             }
             return s2;
         }

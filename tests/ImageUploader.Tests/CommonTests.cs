@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using ColorTest;
 using Common;
 using twitter_text;
@@ -28,6 +29,26 @@ namespace ImageUploader.Tests
         }
 
         [Fact]
+        public void JsonReadsSpacedMixedAndEscapedValuesAndWritesEscapesBack()
+        {
+            var spaced = Json.ParseTwitterJson("{ \"a\" : \"x\" ,\n \"n\" : 1 , \"o\" : { \"k\" : [ ] } , \"e\" : { } }");
+            Assert.Equal("x", spaced["a"].Value);
+            Assert.Equal("1", spaced["n"].Value);
+            Assert.Empty((JsonList)((JsonList)spaced["o"].Value)["k"].Value);
+            Assert.Empty((JsonList)spaced["e"].Value);
+            Assert.Empty(Json.ParseTwitterJson("[ ]"));
+
+            Assert.Equal("[{\"a\":1},2,\"s\",3]", Json.Serialize(Json.ParseTwitterJson("[{\"a\":1},2,\"s\",3]")));
+
+            var escaped = Json.ParseTwitterJson("[\"1\\n2\\t\\u3042\",\"C:\\\\Users\\\\a\"]");
+            Assert.Equal("1\n2\t\u3042", escaped[0].Value);
+            Assert.Equal("C:\\Users\\a", escaped[1].Value);
+            var written = Json.Serialize(escaped);
+            Assert.DoesNotContain("\n", written);
+            Assert.Equal(new[] { "1\n2\t\u3042", "C:\\Users\\a" }, Json.ParseTwitterJson(written).Select(i => (string)i.Value));
+        }
+
+        [Fact]
         public void ExtractorFindsMentionsAndUrls()
         {
             var text = "@alice hi @bob_2, mail@example.com @toolongname_toolongname see http://example.com/a?b=1. and (https://t.co/x)";
@@ -52,10 +73,15 @@ namespace ImageUploader.Tests
         public void ColorAnalysisTakesTheCommonColourAsBackAndTheFarthestAsFore()
         {
             var analysis = new PointColorAnalysis();
-            analysis.Analys(TwoColours(Color.Blue, Color.White));
+            var image = TwoColours(Color.Blue, Color.White);
+            // Black is nearer the blue back than white is, though farther from white.
+            using (var g = Graphics.FromImage(image))
+                g.FillRectangle(Brushes.Black, 30, 30, 5, 5);
+            analysis.Analys(image);
 
             Assert.Equal(Color.FromArgb(0, 0, 171).ToArgb(), analysis.BackColor.ToArgb());
             Assert.Equal(Color.FromArgb(171, 171, 171).ToArgb(), analysis.ForeColor.ToArgb());
+            Assert.Equal(Color.FromArgb(0, 0, 171).ToArgb(), analysis.GetImageColor().ToArgb());
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Lifetime;
 using System.Windows.Forms;
 using ClipboardViewer;
 using CommonLib;
@@ -261,11 +262,16 @@ namespace ImageUploader.Tests
             // The name that Program.ApplicationRun makes from the program's folder.
             var mutex = new MutexEx("mutex_" + (Path.GetDirectoryName(exe) + "\\zallalor.exe").Replace("\\", "-"));
             Assert.True(mutex.RegestMutex());
+            // Leases of a second: the first instance must still answer after they have run out.
+            LifetimeServices.LeaseTime = LifetimeServices.RenewOnCallTime = TimeSpan.FromSeconds(1);
+            LifetimeServices.LeaseManagerPollTime = TimeSpan.FromMilliseconds(100);
             mutex.RegestEvent();
             Setting(folder).SaveSetting();
             using (var form = new frmMain(mutex))
             {
                 form.Show();
+                var started = DateTime.Now;
+                Ui.PumpUntil(() => DateTime.Now > started.AddSeconds(3));
                 var second = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + file + "\"") { UseShellExecute = false });
 
                 var shown = new List<List<string>>();

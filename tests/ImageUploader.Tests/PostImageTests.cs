@@ -1,5 +1,8 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace ImageUploader.Tests
@@ -59,6 +62,45 @@ namespace ImageUploader.Tests
 
             image.ClearTriming();
             Assert.False(image.isTriming);
+        }
+
+        [Fact]
+        public void DrawsOnACroppedPreviewWhereTheStrokeShows()
+        {
+            var image = Load(1600, 1200, new Rectangle(100, 40, 400, 200));
+            image.SetTrimngArea(new Rectangle(50, 20, 200, 100));
+
+            image.DrawLine(10, 10, 20, 10, Color.Blue, 4);
+
+            using (var cropped = image.GetImage(false, false))
+            {
+                Assert.Equal(Color.Blue.ToArgb(), cropped.GetPixel(15, 10).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), cropped.GetPixel(15, 30).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void TheCropFrameStopsAtThePreviewsEdgeAndToolsExcludeEachOther()
+        {
+            TestFiles.UseTemporarySettingsFolder();
+            using (var window = new frmPost2(TestFiles.Image(TestFiles.NewFolder(), "a.png", 400, 300, new Rectangle(0, 0, 10, 10)), 800))
+            {
+                window.Show();
+                var preview = Ui.Field<PictureBox>(window, "pictureBoxPreview");
+                Action<string, int, int> mouse = (name, x, y) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(preview, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+                // Dragged up and to the left, past the preview's corner.
+                mouse("OnMouseDown", 100, 50);
+                mouse("OnMouseMove", -40, -20);
+
+                Assert.Equal(new Rectangle(0, 0, 100, 50), Ui.Field<Rectangle>(window, "_trimingAreaWork"));
+
+                Ui.Field<RadioButton>(window, "checkBoxTriming").Checked = true;
+                Ui.Field<RadioButton>(window, "checkBoxEraser").Checked = true;
+                Assert.True(Ui.Field<RadioButton>(window, "checkBoxEraser").Checked);
+                Assert.False(Ui.Field<RadioButton>(window, "checkBoxTriming").Checked);
+                Assert.Equal(2, Ui.Field<int>(window, "_tool"));
+            }
         }
 
         [Fact]

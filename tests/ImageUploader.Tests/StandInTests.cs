@@ -201,6 +201,14 @@ namespace ImageUploader.Tests
             Assert.Equal(users.FriendsIDS, users.Friends.Select(u => u.Id).ToList());
             Assert.Contains(users.Followers, u => u.Screen_name == "poittweet_user");
             Assert.Equal(2, page.Count);
+
+            var refreshed = new UserUtility("bob", bob);
+            Assert.Empty(refreshed.Friends);
+            Assert.Empty(refreshed.Followers);
+            refreshed.UpdateFriends(users);
+            refreshed.UpdateFollowers(users);
+            Assert.Equal(users.Friends, refreshed.Friends);
+            Assert.Equal(users.Followers, refreshed.Followers);
             Assert.Equal("alice", UserList.ParseUserJson(bob.PostData(bob.CreateUsersLookupUrl(new[] { "alice" })))[0].Screen_name);
         }
 
@@ -280,6 +288,21 @@ namespace ImageUploader.Tests
                 Assert.Equal(new byte[] { 0x89, 0x50 }, client.DownloadData((string)((JsonList)media[0].Value)["media_url_https"].Value).Take(2));
                 Assert.Equal(new byte[] { 0xFF, 0xD8 }, client.DownloadData((string)((JsonList)media[1].Value)["media_url_https"].Value).Take(2));
             }
+            Assert.Empty(Directory.GetFiles(settingsFolder, "tmpFile*"));
+
+            // A post that the service refuses leaves no temporary image behind either.
+            setting.AccessTokenSecret = "not the secret";
+            using (var window = new frmPost2(files, 800))
+            {
+                window.Shown += (s, e) =>
+                {
+                    Ui.Click(window, "buttonSend");
+                    window.Close();
+                };
+                using (Ui.Answer(_ => { }))
+                    window.ShowDialog();
+            }
+            Assert.Equal("エラー", Ui.Messages.Last());
             Assert.Empty(Directory.GetFiles(settingsFolder, "tmpFile*"));
         }
     }

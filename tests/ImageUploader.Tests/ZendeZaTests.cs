@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using Xunit;
 using ZendeZa;
@@ -49,6 +51,12 @@ namespace ImageUploader.Tests
             Assert.Equal(Status.StatusType.ReadNext, list[3].Type);
             Assert.Equal(list[2].Created_at.AddMilliseconds(-1), list[3].Created_at);
             Assert.Equal(300UL, list.GetMaxID());
+
+            var copy = (StatusList)list.Clone();
+            list.RemoveAtID(300);
+            copy.Add(new Status());
+            Assert.Equal(new ulong[] { 300, 200, 100, 99, 0 }, copy.Select(s => s.Id).ToArray());
+            Assert.Equal(new ulong[] { 200, 100, 99 }, list.Select(s => s.Id).ToArray());
         }
 
         [Fact]
@@ -104,6 +112,20 @@ namespace ImageUploader.Tests
             result.RefreshResult(last);
             Assert.Null(result.search_metadata.next_results);
             Assert.Equal(1, result.statuses.Count(s => s.Type == Status.StatusType.ReadNext));
+        }
+
+        [Fact]
+        public void LinkTextWithoutTheWebSchemeAtItsStartIsOpenedAsAWebAddress()
+        {
+            var browser = Path.Combine(TestFiles.NewFolder(), "browser");
+            File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > \"$0.url\"\n");
+            Process.Start("chmod", "+x \"" + browser + "\"").WaitForExit();
+
+            using (Ui.Answer(_ => { }))
+                Utility.OpenUrlOnBrowser(null, "www.example.com/?from=http://example.org", false, browser);
+
+            Ui.PumpUntil(() => File.Exists(browser + ".url") && File.ReadAllText(browser + ".url").EndsWith("\n"));
+            Assert.Equal("http://www.example.com/?from=http://example.org\n", File.ReadAllText(browser + ".url"));
         }
 
         [Fact]
