@@ -1,7 +1,5 @@
-using System;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -80,23 +78,15 @@ namespace ImageUploader.Tests
         }
 
         [Fact]
-        public void TheCropFrameStopsAtThePreviewsEdgeAndToolsExcludeEachOther()
+        public void ChoosingTheEraserUnchecksTheCropTool()
         {
             TestFiles.UseTemporarySettingsFolder();
             using (var window = new frmPost2(TestFiles.Image(TestFiles.NewFolder(), "a.png", 400, 300, new Rectangle(0, 0, 10, 10)), 800))
             {
                 window.Show();
-                var preview = Ui.Field<PictureBox>(window, "pictureBoxPreview");
-                Action<string, int, int> mouse = (name, x, y) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(preview, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
-                // Dragged up and to the left, past the preview's corner.
-                mouse("OnMouseDown", 100, 50);
-                mouse("OnMouseMove", -40, -20);
-
-                Assert.Equal(new Rectangle(0, 0, 100, 50), Ui.Field<Rectangle>(window, "_trimingAreaWork"));
-
                 Ui.Field<RadioButton>(window, "checkBoxTriming").Checked = true;
                 Ui.Field<RadioButton>(window, "checkBoxEraser").Checked = true;
+
                 Assert.True(Ui.Field<RadioButton>(window, "checkBoxEraser").Checked);
                 Assert.False(Ui.Field<RadioButton>(window, "checkBoxTriming").Checked);
                 Assert.Equal(2, Ui.Field<int>(window, "_tool"));

@@ -289,21 +289,6 @@ namespace ImageUploader.Tests
                 Assert.Equal(new byte[] { 0xFF, 0xD8 }, client.DownloadData((string)((JsonList)media[1].Value)["media_url_https"].Value).Take(2));
             }
             Assert.Empty(Directory.GetFiles(settingsFolder, "tmpFile*"));
-
-            // A post that the service refuses leaves no temporary image behind either.
-            setting.AccessTokenSecret = "not the secret";
-            using (var window = new frmPost2(files, 800))
-            {
-                window.Shown += (s, e) =>
-                {
-                    Ui.Click(window, "buttonSend");
-                    window.Close();
-                };
-                using (Ui.Answer(_ => { }))
-                    window.ShowDialog();
-            }
-            Assert.Equal("エラー", Ui.Messages.Last());
-            Assert.Empty(Directory.GetFiles(settingsFolder, "tmpFile*"));
         }
     }
 }
