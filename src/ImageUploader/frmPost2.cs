@@ -755,7 +755,6 @@ namespace ImageUploader
 
                 int tmpCount = 0;
 
-
                 foreach(var uploadImage in _postImages)
                 {
                     string format="png";

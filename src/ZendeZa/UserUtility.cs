@@ -104,17 +104,16 @@ namespace ZendeZa
             lock (_lockObject)
             {
                 // friends may exist without friendsIDS, as the Friends property creates the list
-                // alone, so the IDs start again from a new list.
+                // alone, so the IDs start again from a new list in either case.
                 if (friends != null)
                 {
                     friends.Clear();
-                    friendsIDS = new List<UInt64>();
                 }
                 else
                 {
                     friends = new UserList();
-                    friendsIDS = new List<UInt64>();
                 }
+                friendsIDS = new List<UInt64>();
                 // Only the users are copied from uu, so friendsIDS stays empty and the next
                 // GetFriends call fetches the IDs again.
                 friends.AddRange(uu.Friends);
@@ -132,13 +131,12 @@ namespace ZendeZa
                 if (followers != null)
                 {
                     followers.Clear();
-                    followersIDS = new List<UInt64>();
                 }
                 else
                 {
                     followers = new UserList();
-                    followersIDS = new List<UInt64>();
                 }
+                followersIDS = new List<UInt64>();
                 // Only the users are copied from uu, so followersIDS stays empty and the next
                 // GetFollowers call fetches the IDs again.
                 followers.AddRange(uu.Followers);
