@@ -323,10 +323,10 @@ namespace ImageUploader
                             // rectangle and "..." is drawn just before the version.
                             if ((textSize.Width + 3) > versionAreaWidth)
                             {
-                                SizeF aasize;
-                                aasize = neoGraphic.MeasureString("...", versionFont);
-                                neoGraphic.DrawString(footerString, versionFont, textBrush, new Rectangle(3, img.Height - footerBarAreaHeight, (int)(versionAreaWidth - aasize.Width - 5), footerBarAreaHeight));
-                                neoGraphic.DrawString("...", versionFont, textBrush, (versionAreaWidth - aasize.Width - 5), img.Height - footerBarAreaHeight);
+                                SizeF ellipsisSize;
+                                ellipsisSize = neoGraphic.MeasureString("...", versionFont);
+                                neoGraphic.DrawString(footerString, versionFont, textBrush, new Rectangle(3, img.Height - footerBarAreaHeight, (int)(versionAreaWidth - ellipsisSize.Width - 5), footerBarAreaHeight));
+                                neoGraphic.DrawString("...", versionFont, textBrush, (versionAreaWidth - ellipsisSize.Width - 5), img.Height - footerBarAreaHeight);
                                 neoGraphic.DrawString(version, versionFont, textBrush, versionAreaWidth, img.Height - footerBarAreaHeight);
                             }
                             else
@@ -379,23 +379,23 @@ namespace ImageUploader
             Width = (int)(Width * per);
             Height = (int)(Height * per);
 
-            Bitmap hitokkyu = new Bitmap(Width / 2, Height / 2, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            using (Graphics hitokkyuGraphics = Graphics.FromImage(hitokkyu))
+            Bitmap halfImage = new Bitmap(Width / 2, Height / 2, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            using (Graphics halfImageGraphics = Graphics.FromImage(halfImage))
             {
-                hitokkyuGraphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                hitokkyuGraphics.DrawImage(originalImage, new Rectangle(0, 0, Width / 2, Height / 2), new Rectangle(0, 0, originalImage.Width, originalImage.Height), GraphicsUnit.Pixel);
+                halfImageGraphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                halfImageGraphics.DrawImage(originalImage, new Rectangle(0, 0, Width / 2, Height / 2), new Rectangle(0, 0, originalImage.Width, originalImage.Height), GraphicsUnit.Pixel);
             }
 
             Color back = Color.White;
             Color foreColorCol = Color.White;
 
-            ColorTest.PointColorAnalysis sa = new ColorTest.PointColorAnalysis();
-            sa.Analys(hitokkyu);
+            ColorTest.PointColorAnalysis analysis = new ColorTest.PointColorAnalysis();
+            analysis.Analys(halfImage);
 
-            back = sa.BackColor;
-            foreColorCol = sa.ForeColor;
+            back = analysis.BackColor;
+            foreColorCol = analysis.ForeColor;
             // The sample is disposed once its colors have been read into Color values.
-            hitokkyu.Dispose();
+            halfImage.Dispose();
             return GetImage(TransParentPng, addFooter, footerString, foreColorCol, back);
         }
 

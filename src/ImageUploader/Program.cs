@@ -154,10 +154,10 @@ namespace ImageUploader
             string SNAME = "SendToTwitter";
             string DNAME = "Twitterに投稿";
 
-            Microsoft.Win32.RegistryKey cuSub = 
+            Microsoft.Win32.RegistryKey classesRoot = 
                 Microsoft.Win32.Registry.ClassesRoot;
 
-            Microsoft.Win32.RegistryKey rKey = cuSub.CreateSubKey(ext);
+            Microsoft.Win32.RegistryKey rKey = classesRoot.CreateSubKey(ext);
             // The default value of the extension key names its ProgID, and the verb goes under
             // that ProgID so that Explorer shows it; otherwise it goes under the extension key
             // itself.
@@ -171,12 +171,12 @@ namespace ImageUploader
             rKey.Close();
 
             //追加
-            Microsoft.Win32.RegistryKey torrentKey = cuSub.CreateSubKey(key_name + "\\shell\\" + SNAME);
-            torrentKey.SetValue("", DNAME);
-            torrentKey.Close();
+            Microsoft.Win32.RegistryKey verbKey = classesRoot.CreateSubKey(key_name + "\\shell\\" + SNAME);
+            verbKey.SetValue("", DNAME);
+            verbKey.Close();
 
             // アプリケーションの実行パスを指定する
-            Microsoft.Win32.RegistryKey commandKey = cuSub.CreateSubKey(key_name + "\\shell\\" + SNAME + "\\command");
+            Microsoft.Win32.RegistryKey commandKey = classesRoot.CreateSubKey(key_name + "\\shell\\" + SNAME + "\\command");
             commandKey.SetValue("", COMMAND);
             commandKey.Close();
         }
@@ -187,16 +187,16 @@ namespace ImageUploader
             string SNAME = "SendToTwitter";
             string DNAME = "Twitterに投稿";
 
-            Microsoft.Win32.RegistryKey cuSub =
+            Microsoft.Win32.RegistryKey classesRoot =
                 Microsoft.Win32.Registry.ClassesRoot;
 
             //追加
-            Microsoft.Win32.RegistryKey torrentKey = cuSub.CreateSubKey("SystemFileAssociations\\image\\shell\\" + SNAME);
-            torrentKey.SetValue("", DNAME);
-            torrentKey.Close();
+            Microsoft.Win32.RegistryKey verbKey = classesRoot.CreateSubKey("SystemFileAssociations\\image\\shell\\" + SNAME);
+            verbKey.SetValue("", DNAME);
+            verbKey.Close();
 
             // アプリケーションの実行パスを指定する
-            Microsoft.Win32.RegistryKey commandKey = cuSub.CreateSubKey("SystemFileAssociations\\image\\shell\\" + SNAME + "\\command");
+            Microsoft.Win32.RegistryKey commandKey = classesRoot.CreateSubKey("SystemFileAssociations\\image\\shell\\" + SNAME + "\\command");
             commandKey.SetValue("", COMMAND);
             commandKey.Close();
         }
@@ -207,11 +207,11 @@ namespace ImageUploader
             string EXT = ext;
             string SNAME = "SendToTwitter";
 
-            Microsoft.Win32.RegistryKey cuSub =
+            Microsoft.Win32.RegistryKey classesRoot =
                 Microsoft.Win32.Registry.ClassesRoot;
 
             // CreateSubKey is used even for deletion, so a missing extension key gets created.
-            Microsoft.Win32.RegistryKey rKey = cuSub.CreateSubKey(ext);
+            Microsoft.Win32.RegistryKey rKey = classesRoot.CreateSubKey(ext);
             object obj = rKey.GetValue("");
 
             string key_name = EXT;
@@ -222,23 +222,23 @@ namespace ImageUploader
             rKey.Close();
 
             // もし、右クリックメニューに「Twitterに投稿」があったら、削除
-            Microsoft.Win32.RegistryKey torrentKey = cuSub.CreateSubKey(key_name + "\\shell\\");
+            Microsoft.Win32.RegistryKey shellKey = classesRoot.CreateSubKey(key_name + "\\shell\\");
             // With false, a missing verb key is not an error, so repeated removal succeeds.
-            torrentKey.DeleteSubKeyTree(SNAME, false);
-            torrentKey.Close();
+            shellKey.DeleteSubKeyTree(SNAME, false);
+            shellKey.Close();
         }
 
         private static void deleteImageRightClickMenu()
         {
             string SNAME = "SendToTwitter";
 
-            Microsoft.Win32.RegistryKey cuSub =
+            Microsoft.Win32.RegistryKey classesRoot =
                 Microsoft.Win32.Registry.ClassesRoot;
 
             // もし、右クリックメニューに「Twitterに投稿」があったら、削除
-            Microsoft.Win32.RegistryKey torrentKey = cuSub.CreateSubKey("SystemFileAssociations\\image\\shell\\");
-            torrentKey.DeleteSubKeyTree(SNAME, false);
-            torrentKey.Close();
+            Microsoft.Win32.RegistryKey shellKey = classesRoot.CreateSubKey("SystemFileAssociations\\image\\shell\\");
+            shellKey.DeleteSubKeyTree(SNAME, false);
+            shellKey.Close();
         }
     }
 }

@@ -110,32 +110,32 @@ namespace ImageUploader
         {
             // A missing file gives default settings, which then go through the same migration
             // steps as a file read from disk.
-            SettingManager test = null;
+            SettingManager setting = null;
             if (System.IO.File.Exists(path))
             {
-                test = Common.JsonUtility.JsonFileRead<SettingManager>(path);
+                setting = Common.JsonUtility.JsonFileRead<SettingManager>(path);
             }
             else
             {
-                test = new SettingManager();
+                setting = new SettingManager();
             }
             // Migrations run in sequence, so a version 2 file passes through both steps and ends
             // at version 4.
-            if (test.SettingVersion == 2)
+            if (setting.SettingVersion == 2)
             {
-                test.ShowPostResult = true;
-                test.SettingVersion = 3;
+                setting.ShowPostResult = true;
+                setting.SettingVersion = 3;
             }
             // Moving to version 4 resets both fix colours and turns the colour fix off, replacing
             // any values read from the file.
-            if (test.SettingVersion == 3)
+            if (setting.SettingVersion == 3)
             {
-                test.FixColorFore = Color.White;
-                test.FixColorBack = Color.DarkSlateGray;
-                test.FooterBarColorFix = false;
-                test.SettingVersion = 4;
+                setting.FixColorFore = Color.White;
+                setting.FixColorBack = Color.DarkSlateGray;
+                setting.FooterBarColorFix = false;
+                setting.SettingVersion = 4;
             }
-            return test;
+            return setting;
         }
 
         public void SaveSetting()

@@ -330,7 +330,7 @@ namespace ImageUploader
 					e.Graphics.DrawRectangle(rectPen, rect);
 				}
 
-				using (Pen useTool = new Pen(SystemColors.ActiveCaption, 3))
+				using (Pen addButtonPen = new Pen(SystemColors.ActiveCaption, 3))
 				{
 					e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
 
@@ -338,19 +338,19 @@ namespace ImageUploader
 					int top = p.Height / 2 - 15;
 
 					e.Graphics.FillEllipse(Brushes.White, left, top, 30, 30);
-					e.Graphics.DrawEllipse(useTool, left, top, 30, 30);
+					e.Graphics.DrawEllipse(addButtonPen, left, top, 30, 30);
 
-					e.Graphics.DrawLine(useTool, left + 5, top + 15, left + 25, top + 15);
-					e.Graphics.DrawLine(useTool, left + 15, top + 5, left + 15, top + 25);
+					e.Graphics.DrawLine(addButtonPen, left + 5, top + 15, left + 25, top + 15);
+					e.Graphics.DrawLine(addButtonPen, left + 15, top + 5, left + 15, top + 25);
 
 					Point cursolPoint = p.PointToClient(Cursor.Position);
 
 					if (p.ClientRectangle.IntersectsWith(new Rectangle(cursolPoint.X, cursolPoint.Y, 1, 1)))
 					{
-						using (Pen anotherTool = new Pen(SystemColors.ActiveCaption, 1))
+						using (Pen hoverPen = new Pen(SystemColors.ActiveCaption, 1))
 						{
-							anotherTool.DashStyle = DashStyle.Dash;
-							e.Graphics.DrawEllipse(anotherTool, left - 5, top - 5, 40, 40);
+							hoverPen.DashStyle = DashStyle.Dash;
+							e.Graphics.DrawEllipse(hoverPen, left - 5, top - 5, 40, 40);
 
 						}
 					}
