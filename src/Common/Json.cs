@@ -163,7 +163,7 @@ namespace Common
             pos += 1;
             string tmp = "";
             bool stringloop = false;
-            bool esclaoploop = false;
+            bool escapeloop = false;
             bool loop = false;
             JsonItem buff = new JsonItem();
             JsonList jil = new JsonList();
@@ -173,7 +173,7 @@ namespace Common
             while (pos < data.Length && !loop)
             {
                 tmp = data.Substring(pos, 1);
-                if (!stringloop && !esclaoploop)
+                if (!stringloop && !escapeloop)
                 {
                     // The closing bracket counts only outside strings. The loop stops with pos on
                     // it, and the caller's pos += 1 steps past it.
@@ -238,7 +238,7 @@ namespace Common
                             stringloop = true;
                             break;
                         case "\\":
-                            esclaoploop = true;
+                            escapeloop = true;
                             break;
                         default:
                             // Whitespace between tokens is no part of a value.
@@ -247,18 +247,18 @@ namespace Common
                             break;
                     }
                 }
-                else if (esclaoploop)//エスケープ中
+                else if (escapeloop)//エスケープ中
                 {
                     // Every escape keeps its backslash, so that Regex.Unescape decodes each one
                     // once, an escaped backslash included.
                     data_str += "\\" + tmp;
-                    esclaoploop = false;
+                    escapeloop = false;
                 }
                 else
                 {
                     if (tmp == "\\")//エスケープ
                     {
-                        esclaoploop = true;
+                        escapeloop = true;
                     }
                     else if (tmp == "\"") //文字結合そしゅーりょー
                     {
@@ -481,7 +481,7 @@ namespace Common
         /// <summary>
         /// JSONへSerializeした結果を取得します
         /// </summary>
-        public static string JsonSerialize<Type>(Type target)
+        public static string JsonSerialize<T>(T target)
         {
             // The runtime type of target is used, so a derived instance is written with its own
             // members.
@@ -498,7 +498,7 @@ namespace Common
         /// <summary>
         /// JSONからDeserializeした結果を取得します
         /// </summary>
-        public static Type JsonDeserialize<Type>(string s)
+        public static T JsonDeserialize<T>(string s)
         {
             //文字列置き換え
             string repStr = s.Replace("\r", "").Replace("\n", "");
@@ -507,12 +507,12 @@ namespace Common
             string reg1 = Regex.Replace(repStr, @"([^\\])\\"",""", "$1\\\\\\\\\",\"");
             if (reg1 != repStr) repStr = reg1;
 
-            DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(Type));
+            DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(T));
 
             //シリアライズ
             byte[] buf = Encoding.UTF8.GetBytes(repStr);
             MemoryStream ms = new MemoryStream(buf);
-            Type ret = (Type)serializer.ReadObject(ms);
+            T ret = (T)serializer.ReadObject(ms);
             ms.Close();
             ms.Dispose();
             return ret;
@@ -522,9 +522,9 @@ namespace Common
         /// <summary>
         /// JSONオブジェクトをファイルへ出力します。
         /// </summary>
-        public static void JsonFileWrite<Type>(Type data, string fileName)
+        public static void JsonFileWrite<T>(T data, string fileName)
         {
-            string json = JsonSerialize<Type>(data);
+            string json = JsonSerialize<T>(data);
             StreamWriter sr = new StreamWriter(fileName);
             sr.Write(json);
             sr.Flush();
@@ -535,14 +535,14 @@ namespace Common
         /// <summary>
         /// JSONファイルを読み出してデシリアライズします
         /// </summary>
-        public static Type JsonFileRead<Type>(string fileName)
+        public static T JsonFileRead<T>(string fileName)
         {
             StreamReader sr = new StreamReader(fileName, Encoding.UTF8);
             string json = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();
 
-            return JsonDeserialize<Type>(json);
+            return JsonDeserialize<T>(json);
         }
 
 

@@ -1708,10 +1708,10 @@ namespace ZendeZa
 
             AsyncDelegate del = delegate()
             {
-                string getShowUrl = CreateReTweetUrl(statusId);
+                string URL = CreateReTweetUrl(statusId);
                 try
                 {
-                    string result = this.PostData(getShowUrl);
+                    string result = this.PostData(URL);
                     cea.Success = true;
                     // Only the retweet keeps the raw response body for the callback.
                     cea.ResultBody = result;
@@ -1739,10 +1739,10 @@ namespace ZendeZa
 
             AsyncDelegate del = delegate()
             {
-                string getShowUrl = CreateFavoritesURL(statusId);
+                string URL = CreateFavoritesURL(statusId);
                 try
                 {
-                    string result = this.PostData(getShowUrl);
+                    string result = this.PostData(URL);
                     cea.Success = true;
                 }
                 catch
@@ -1768,10 +1768,10 @@ namespace ZendeZa
 
             AsyncDelegate del = delegate()
             {
-                string getShowUrl = CreateRemoveFavoritesURL(statusId);
+                string URL = CreateRemoveFavoritesURL(statusId);
                 try
                 {
-                    string result = this.PostData(getShowUrl);
+                    string result = this.PostData(URL);
                     cea.Success = true;
                 }
                 catch

@@ -118,9 +118,9 @@ namespace ZendeZa
                     // Cancel is the default button.
                     if (new Uri(URL).AbsoluteUri != location)
                     {
-                        String s1 = "次のURLを開きます。" + "\n" + location + "\nよろしいですか？";
-                        String s2 = "確認";
-                        if (MessageBox.Show(owner, s1, s2, MessageBoxButtons.OKCancel,
+                        String message = "次のURLを開きます。" + "\n" + location + "\nよろしいですか？";
+                        String caption = "確認";
+                        if (MessageBox.Show(owner, message, caption, MessageBoxButtons.OKCancel,
                             MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.Cancel)
                         {
                             return;
@@ -129,9 +129,9 @@ namespace ZendeZa
                 }
                 catch
                 {
-                    String s1 = "次のURLを開きます。" + "\n" + URL + "\nよろしいですか？";
-                    String s2 = "確認";
-                    if (MessageBox.Show(owner, s1, s2, MessageBoxButtons.OKCancel,
+                    String message = "次のURLを開きます。" + "\n" + URL + "\nよろしいですか？";
+                    String caption = "確認";
+                    if (MessageBox.Show(owner, message, caption, MessageBoxButtons.OKCancel,
                         MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.Cancel)
                     {
                         return;
@@ -164,23 +164,23 @@ namespace ZendeZa
         /// <returns></returns>
         public static String DownloadData(String get_original_url)
         {
-            String s2 = "";
+            String result = "";
             {
                 // Exceptions are not caught here and reach the caller.
-                HttpWebRequest myHttpWebRequest2 = (HttpWebRequest)WebRequest.Create(get_original_url);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(get_original_url);
                 // HTTP methods are case-sensitive, so this sends a lowercase "get".
-                myHttpWebRequest2.Method = "get";
-                myHttpWebRequest2.AutomaticDecompression = DecompressionMethods.Deflate | DecompressionMethods.GZip;
+                request.Method = "get";
+                request.AutomaticDecompression = DecompressionMethods.Deflate | DecompressionMethods.GZip;
                 // The response is closed even when reading it fails.
-                using (WebResponse WebResponse1 = myHttpWebRequest2.GetResponse())
-                using (StreamReader stReadOut = new StreamReader(WebResponse1.GetResponseStream()))
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader stReadOut = new StreamReader(response.GetResponseStream()))
                 {
-                    s2 = stReadOut.ReadToEnd();
+                    result = stReadOut.ReadToEnd();
                     stReadOut.Close();
                     stReadOut.Dispose();
                 }
             }
-            return s2;
+            return result;
         }
     }
 }
