@@ -217,7 +217,6 @@ namespace Common
                             buff.Type = data_type;
                             jil.Add(buff);
                             // A fresh item is created so the one already added is not modified.
-                            buff = null;
                             buff = new JsonItem();
                             data_str = "";
                             // Each element has its own kind, as after a name.
@@ -288,9 +287,6 @@ namespace Common
                 buff.Type = data_type;
                 jil.Add(buff);
             }
-            buff = null;
-            buff = new JsonItem();
-            data_str = "";
 
             //ハッシュか配列かを判断して返す
 
@@ -504,8 +500,7 @@ namespace Common
             string repStr = s.Replace("\r", "").Replace("\n", "");
             // Where a backslash before a quote, comma and quote follows a non-backslash character,
             // that single backslash is replaced by four.
-            string reg1 = Regex.Replace(repStr, @"([^\\])\\"",""", "$1\\\\\\\\\",\"");
-            if (reg1 != repStr) repStr = reg1;
+            repStr = Regex.Replace(repStr, @"([^\\])\\"",""", "$1\\\\\\\\\",\"");
 
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(T));
 

@@ -386,14 +386,11 @@ namespace ImageUploader
                 halfImageGraphics.DrawImage(originalImage, new Rectangle(0, 0, Width / 2, Height / 2), new Rectangle(0, 0, originalImage.Width, originalImage.Height), GraphicsUnit.Pixel);
             }
 
-            Color back = Color.White;
-            Color foreColorCol = Color.White;
-
             ColorTest.PointColorAnalysis analysis = new ColorTest.PointColorAnalysis();
             analysis.Analys(halfImage);
 
-            back = analysis.BackColor;
-            foreColorCol = analysis.ForeColor;
+            Color back = analysis.BackColor;
+            Color foreColorCol = analysis.ForeColor;
             // The sample is disposed once its colors have been read into Color values.
             halfImage.Dispose();
             return GetImage(TransParentPng, addFooter, footerString, foreColorCol, back);

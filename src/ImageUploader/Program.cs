@@ -148,7 +148,6 @@ namespace ImageUploader
 
         private static void createRightClickMenu(string ext)
         {
-            string EXT = ext;
             // %1 is quoted so that paths containing spaces reach the program as one argument.
             string COMMAND = "\"" + Application.ExecutablePath + "\" \"%1\"";
             string SNAME = "SendToTwitter";
@@ -163,7 +162,7 @@ namespace ImageUploader
             // itself.
             object obj = rKey.GetValue("");
 
-            string key_name = EXT;
+            string key_name = ext;
             if (obj != null)
             {
                 key_name = (string)obj;
@@ -204,7 +203,6 @@ namespace ImageUploader
 
         private static void deleteRightClickMenu(string ext)
         {
-            string EXT = ext;
             string SNAME = "SendToTwitter";
 
             Microsoft.Win32.RegistryKey classesRoot =
@@ -214,7 +212,7 @@ namespace ImageUploader
             Microsoft.Win32.RegistryKey rKey = classesRoot.CreateSubKey(ext);
             object obj = rKey.GetValue("");
 
-            string key_name = EXT;
+            string key_name = ext;
             if (obj != null)
             {
                 key_name = (string)obj;

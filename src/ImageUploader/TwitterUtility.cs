@@ -95,13 +95,8 @@ namespace ImageUploader
             {
                 id = ulong.Parse(inReplyToStatusID);
             }
-            string res = "";
-
             // Every path in the list is sent as media in the same post.
-            res = twutil.MediaSend(sendMessage, files.ToArray(), id, 3, PossiblySensitive);
-
-
-            return res;
+            return twutil.MediaSend(sendMessage, files.ToArray(), id, 3, PossiblySensitive);
 
         }
     }

@@ -110,7 +110,7 @@ namespace OAuth
                 }
                 else
                 {
-                    result.Append('%' + String.Format("{0:X2}", (int)bytes[i]));
+                    result.Append('%' + String.Format("{0:X2}", byteValue));
                 }
             }
             return result.ToString();
@@ -152,7 +152,7 @@ namespace OAuth
                 }
                 else
                 {
-                    result.Append('%' + String.Format("{0:X2}", (int)bytes[i]));
+                    result.Append('%' + String.Format("{0:X2}", byteValue));
                 }
             }
             return result.ToString();

@@ -221,7 +221,6 @@ namespace ZendeZa {
 					// only one.
 					ulong nextId = this[Count - 1].Id - 1;
 					DateTime stampTime = this[Count - 1].Created_at.AddMilliseconds( -1 );
-					int addIndex = IndexOf( this[Count - 1] );
 					Status nextStatus;
 					nextStatus = new Status();
 					nextStatus.Id = nextId;

@@ -33,8 +33,7 @@ namespace ZendeZa {
 		/// <returns></returns>
 		public static TwitterConfiguration ParseJson(string json) {
 			// No fix-up is applied; a missing number keeps its default zero.
-			var r = Common.JsonUtility.JsonDeserialize<TwitterConfiguration>(json);
-			return r;
+			return Common.JsonUtility.JsonDeserialize<TwitterConfiguration>(json);
 		}
 	}
 }

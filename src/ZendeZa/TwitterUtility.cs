@@ -1068,13 +1068,13 @@ namespace ZendeZa
                             if (res.Headers.AllKeys[i] == "x-rate-limit-remaining")
                             {
                                 int count;
-                                if (int.TryParse(res.Headers["x-rate-limit-remaining"].ToString(), out count))
+                                if (int.TryParse(res.Headers["x-rate-limit-remaining"], out count))
                                     _apiCount = count;
                             }
                             else if (res.Headers.AllKeys[i] == "x-rate-limit-limit")
                             {
                                 int count;
-                                if (int.TryParse(res.Headers["x-rate-limit-limit"].ToString(), out count))
+                                if (int.TryParse(res.Headers["x-rate-limit-limit"], out count))
                                     _apiLimit = count;
                             }
                         }
@@ -1251,7 +1251,6 @@ namespace ZendeZa
                     try
                     {
                         //POSTするためのつなぎ（サーバーエラーは下で再送する）
-                        HttpWebResponse tuna_res = (HttpWebResponse)req.GetResponse();
                         WebResponse res = req.GetResponse();
 
                         StreamReader sr = new StreamReader(res.GetResponseStream());
@@ -1494,7 +1493,6 @@ namespace ZendeZa
                 try
                 {
                     //POSTするためのつなぎ（サーバーエラーは下で再送する）
-                    HttpWebResponse tuna_res = (HttpWebResponse)req.GetResponse();
                     WebResponse res = req.GetResponse();
 
                     StreamReader sr = new StreamReader(res.GetResponseStream());
@@ -1644,7 +1642,7 @@ namespace ZendeZa
                 string spamReportURL = CreateSpamReportURL(userName);
                 try
                 {
-                    string result = this.PostData(spamReportURL);
+                    this.PostData(spamReportURL);
                     cea.Success = true;
                 }
                 catch
@@ -1668,19 +1666,18 @@ namespace ZendeZa
 
         public void Block(string screen_name, CompleateEventDelegate complateEvent)
         {
-            string userName = screen_name;
             CompleateEventArgs cea = new CompleateEventArgs();
-            cea.RequestStatus = new Status() { User = new User() { Screen_name = userName } };
+            cea.RequestStatus = new Status() { User = new User() { Screen_name = screen_name } };
             // A status is built that holds only the screen name, so callbacks can read
             // RequestStatus.User the same way as for the Status overload.
             cea.Type = RequestType.Block;
 
             AsyncDelegate del = delegate()
             {
-                string BlockingCreateURL = CreateBlockingCreateURL(userName);
+                string BlockingCreateURL = CreateBlockingCreateURL(screen_name);
                 try
                 {
-                    string result = this.PostData(BlockingCreateURL);
+                    this.PostData(BlockingCreateURL);
                    
                     cea.Success = true;
                 }
@@ -1742,7 +1739,7 @@ namespace ZendeZa
                 string URL = CreateFavoritesURL(statusId);
                 try
                 {
-                    string result = this.PostData(URL);
+                    this.PostData(URL);
                     cea.Success = true;
                 }
                 catch
@@ -1771,7 +1768,7 @@ namespace ZendeZa
                 string URL = CreateRemoveFavoritesURL(statusId);
                 try
                 {
-                    string result = this.PostData(URL);
+                    this.PostData(URL);
                     cea.Success = true;
                 }
                 catch
@@ -1798,7 +1795,7 @@ namespace ZendeZa
                 string URL = CreateDeleteDMUrl(status.Id);
                 try
                 {
-                    string result = PostData(URL);
+                    PostData(URL);
                     cea.Success = true;
                 }
                 catch (WebException e)
@@ -1842,7 +1839,7 @@ namespace ZendeZa
                 string URL = CreateDeleteTweetUrl(status.Id);
                 try
                 {
-                    string result = PostData(URL);
+                    PostData(URL);
                     cea.Success = true;
                 }
                 catch (WebException e)
@@ -1945,7 +1942,7 @@ namespace ZendeZa
                 string URL = CreateFriendshipDestroyUrl(0, screenName);
                 try
                 {
-                    string result = this.PostData(URL);
+                    this.PostData(URL);
                     cea.Success = true;
 
                     if (this.FriendsIDS != null)
@@ -2067,7 +2064,7 @@ namespace ZendeZa
 
                 try
                 {
-                    string result = this.PostData(URL);
+                    this.PostData(URL);
 
                     cea.Success = true;
                 }
@@ -2108,7 +2105,7 @@ namespace ZendeZa
 
                 try
                 {
-                    string result = this.PostData(URL);
+                    this.PostData(URL);
 
                     cea.Success = true;
                 }
@@ -2204,11 +2201,10 @@ namespace ZendeZa
 
         public static string DMSourceToTimeLineSource(string source)
         {
-            string result = source;
             // An outer {"direct_message": ...} wrapper is removed, keeping the inner object. The
             // key renames below then let the status parser read a DM as a status, with the sender
             // treated as the user and the recipient as the reply target.
-            result = Regex.Replace(source, "\\{\"direct_message\":(.*)}$", "${1}");
+            string result = Regex.Replace(source, "\\{\"direct_message\":(.*)}$", "${1}");
 
             result = result.Replace("direct-messages\":", "statuses\":");
             // "direct_message" becomes "statuse", not "statuses". This is a different key from the

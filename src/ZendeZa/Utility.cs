@@ -112,7 +112,7 @@ namespace ZendeZa
                     // user about the raw URL.
                     hwReq.Timeout = 800;
                     HttpWebResponse hwRes = (HttpWebResponse)hwReq.GetResponse();
-                    string location = hwRes.ResponseUri.AbsoluteUri.ToString();
+                    string location = hwRes.ResponseUri.AbsoluteUri;
                     hwRes.Close();
                     // Confirmation is asked for only when a redirect led to a different address;
                     // Cancel is the default button.
@@ -176,8 +176,6 @@ namespace ZendeZa
                 using (StreamReader stReadOut = new StreamReader(response.GetResponseStream()))
                 {
                     result = stReadOut.ReadToEnd();
-                    stReadOut.Close();
-                    stReadOut.Dispose();
                 }
             }
             return result;
