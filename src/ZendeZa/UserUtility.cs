@@ -382,7 +382,8 @@ namespace ZendeZa
                     ulong[] ids = new ulong[getUserCount];
                     followersIDS.CopyTo(rowCount, ids, 0, getUserCount);
                     string json = Twitter.PostData(Twitter.CreateUsersLookupUrl(ids, true, "json"), 3);
-                    // The two-argument AddRange on UserList removes duplicates across batches.
+                    // This is List<User>.AddRange, which keeps a user repeated across batches;
+                    // GetAtID below takes the first.
                     tempUserTable.AddRange(UserList.ParseUserJson(json));
                     rowCount += getUserCount;
                 }

@@ -46,8 +46,7 @@ namespace ZendeZa
         /// <returns>16進カラーコード文字列</returns>
         public static string ColorToHexCode(Color color)
         {
-            // Alpha is dropped. For example, (255, 10, 200) becomes "#0AC8FF" is wrong order; it
-            // becomes "#FF0AC8".
+            // Alpha is dropped. For example, (255, 10, 200) becomes "#FF0AC8".
             string strRet = "#";
             strRet += color.R.ToString("X2");
             strRet += color.G.ToString("X2");
