@@ -373,6 +373,8 @@ def destroy(svc, req, params, me, m):
         raise ApiError(403, 183, "You may not delete another user's status.")
     out = svc.status_json(s, req.host, me)
     del svc.statuses[s["id"]]
+    for rid in [r["id"] for r in svc.statuses.values() if r["retweet_of"] == s["id"]]:
+        del svc.statuses[rid]
     return out
 
 
